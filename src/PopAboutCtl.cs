@@ -1,0 +1,112 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using LitJson;
+
+
+public class PopAboutCtl : PopBase
+{
+    IEnumerator Start()
+    {
+        Button btn = UguiMaker.newButton("btnReturn", transform, eAtlasName.online_sprite.ToString(), eSprite.icon_back_nor.ToString(), LoadResourcesEnum.Ab);
+        btn.image.rectTransform.anchoredPosition = new Vector2(Common.gWidth * -0.5f + 60f, Common.gHeight * 0.5f - 60f);
+        btn.transition = Selectable.Transition.SpriteSwap;
+        SpriteState state = new SpriteState();
+        state.disabledSprite = ResManager.GetSprite("online_sprite", "icon_back_nor", LoadResourcesEnum.Ab);
+        state.highlightedSprite = ResManager.GetSprite("online_sprite", "icon_back_nor", LoadResourcesEnum.Ab);
+        state.pressedSprite = ResManager.GetSprite("online_sprite", "icon_back_press", LoadResourcesEnum.Ab);
+        btn.spriteState = state;
+        btn.onClick.AddListener(() =>
+        {
+            SoundManager.instance.PlayShort(SoundEnum.button_down);
+            RuntimeInvoke.InvokePlay(0.2f, () =>
+            {
+                ClkClose();
+            });
+        });
+        ScrollRect scroll = UguiMaker.newGameObject<ScrollRect>("scroll", this.transform);
+        RectTransform contex = UguiMaker.newGameObject("context", scroll.transform).GetComponent<RectTransform>();
+        scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
+        scroll.movementType = ScrollRect.MovementType.Clamped;
+        scroll.content = contex;
+        scroll.horizontal = false;
+        contex.pivot = new Vector2(0.5f, 1);
+        contex.anchorMax = new Vector2(0.5f, 1);
+        contex.anchorMin = new Vector2(0.5f, 1);
+        contex.sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
+        contex.anchoredPosition = Vector2.zero;
+        btn.transform.SetAsLastSibling();
+        btn.gameObject.SetActive(false);
+        int jpgIndex = 1;
+        Vector2 pos = Vector2.zero;
+        List<RawImage> jpgs = new List<RawImage>();
+        while (true)
+        {
+            string url = string.Empty;
+            if (jpgIndex == 1)
+                url = "http://update.example/app/about.jpg";
+            else
+                url = "http://update.example/app/about_" + (jpgIndex < 10 ? "0" + jpgIndex : jpgIndex.ToString()) + ".jpg";
+            Debug.Log("Image url:" + url);
+            WWW www = new WWW(url);
+            yield return www;
+            btn.gameObject.SetActive(true);
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogError(url + "\n" + www.error);
+                break;
+            }
+            else
+            {
+                RawImage raw = UguiMaker.newGameObject<RawImage>("jpg", contex);
+                raw.rectTransform.pivot = new Vector2(0.5f, 1);
+                raw.rectTransform.anchorMax = new Vector2(0.5f, 1);
+                raw.rectTransform.anchorMin = new Vector2(0.5f, 1);
+                raw.rectTransform.sizeDelta = new Vector2(Common.gWidth, 1f * Common.gWidth * www.texture.height / www.texture.width);
+                raw.texture = www.texture;
+                raw.texture.wrapMode = TextureWrapMode.Clamp;
+                jpgs.Add(raw);
+                if (jpgIndex == 1)
+                {
+                    Text cyanText = UguiMaker.newText("versionTxt", raw.transform);
+                    cyanText.transform.localScale = Vector3.one;
+                    cyanText.text = "版本号：V" + Application.version;
+                    cyanText.alignment = TextAnchor.MiddleCenter;
+                    cyanText.fontSize = 32;
+                    cyanText.font = Global.instance.mFontUI_Default;
+                    cyanText.fontStyle = FontStyle.Normal;
+                    cyanText.color = Color.white;
+                    cyanText.rectTransform.sizeDelta = new Vector2(600, 80);
+                    cyanText.rectTransform.anchoredPosition = new Vector2(0f, -130f);
+                    cyanText.raycastTarget = false;
+                }
+                jpgIndex++;
+                raw.rectTransform.anchoredPosition = pos;
+                pos += new Vector2(0f, -raw.rectTransform.sizeDelta.y);
+                contex.sizeDelta = new Vector2(Common.gWidth, Mathf.Abs(pos.y));
+            }
+        }
+        if (jpgs.Count == 0)
+        {
+            Destroy(gameObject);
+            yield break;
+        }
+    }
+
+    public override void Open()
+    {
+
+    }
+
+    public override void Close()
+    {
+        Destroy(base.gameObject);
+    }
+
+    public void ClkClose()
+    {
+        PopUIManager.Close(PopEnum.About);
+    }
+}

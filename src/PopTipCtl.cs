@@ -1,0 +1,59 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using System.Collections;
+using KnowledgeCrystal;
+
+public class PopTipCtl : PopBase
+{
+    public string m_text;
+    bool isTimOut;
+    private IEnumerator Start()
+    {
+        for (float i = 0; i < 1; i += Time.deltaTime * 3)
+        {
+            transform.localScale = Vector3.Lerp(Vector3.zero, Vector3.one, Mathf.Sin(i * Mathf.PI * 0.5f));
+            yield return new WaitForEndOfFrame();
+        }
+        transform.localScale = Vector3.one;
+
+        SpriteFrame frame = gameObject.transform.Find("RawImage").GetComponent<SpriteFrame>();
+        frame.SetData("online_sprite", "sleep_animation_", 0, 16, 8);
+    }
+
+    public void SetMsg(string text, bool _tipTimOut = false)
+    {
+        isTimOut = _tipTimOut;
+    }
+
+    public void ClkOK()
+    {
+        SoundManager.instance.PlayShort("button_down");
+        CloseTip();
+    }
+
+    public void ClkClose()
+    {
+        SoundManager.instance.PlayShort("开关切换驾驶舱1");
+        CloseTip();
+    }
+
+    public void CloseTip()
+    {
+        PopUIManager.Close(PopEnum.PopTip);
+        if (isTimOut)
+        {
+            TopTitleCtl.instance.OnClkReturn();
+        }
+    }
+
+    public override void Open()
+    {
+
+    }
+
+    public override void Close()
+    {
+        Destroy(gameObject);
+    }
+}
