@@ -1,6 +1,5 @@
 using UnityEngine.UI;
 using LitJson;
-using MyTools.Ugui;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

@@ -437,9 +437,8 @@ public class Global : MonoBehaviour
             {//只需要关闭
                 return;
             }
-            // The log line calls CloseTop itself, so one back press runs CloseTop twice. The if
-            // below only sees the result of the second call.
-            Debug.Log("PopUIManager.CloseTop()"+ PopUIManager.CloseTop());
+            // One back press closes one popup, the newest.
+            Debug.Log("PopUIManager.CloseTop()");
             if (PopUIManager.CloseTop())
             {
 

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LitJson;
-using MyTools.Ugui;
 using DG.Tweening;
 using UnityEngine.UI;
 using System.IO;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using KnowledgeCrystal;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using DG.Tweening;
-using KnowledgeCrystal;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections;
-using KnowledgeCrystal;
 
 public class PopTipCtl : PopBase
 {

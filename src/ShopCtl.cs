@@ -188,11 +188,11 @@ public class ShopCtl : SceneBase
                     }
                 }
                 // The user was on a detail page when the refresh came in, so the course list is
-                // fetched again and the same package is reopened by currentGoodsID. This response
-                // is parsed as a price-list wrapper, not as the plain list used above.
+                // fetched again as the price-list wrapper that ListOfGoods answers, and the same
+                // package is reopened by currentGoodsID.
                 if (!isHall)
                 {
-                    ServerManager.Instance.GetAsync(ServerUrl.CourseList, tos_default.New().AddUserId(), (string js) => {
+                    ServerManager.Instance.GetAsync(ServerUrl.ListOfGoods, tos_default.New().AddUserId(), (string js) => {
                         Global.Get().HideLoading();
                         toc_default<toc_data_shoppricelist> dataInfo = JsonManager.Json2Object<toc_default<toc_data_shoppricelist>>(js);
                         toc_data_shoppricelist shopPriceData = dataInfo.Data;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Game.Bible;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -23,7 +22,7 @@ public class ShopItem : MonoBehaviour
     /// <summary>
     /// Fills one shop card from data; the list argument is not read here.
     /// </summary>
-    public void Flush(toc_data_shoplist data,List<string> list)
+    public void Flush(toc_data_shoplist data,List<string> list = null)
     {
         // Reference value for IsPay below; an unpaid package shows the buy text.
         bool m = true;

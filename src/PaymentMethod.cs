@@ -1,0 +1,5 @@
+public enum PaymentMethod
+{
+    WeCaht,
+    Alipay,
+}

@@ -1,0 +1,4 @@
+public enum eAtlasName
+{
+    online_sprite,
+}

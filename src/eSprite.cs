@@ -1,0 +1,4 @@
+public enum eSprite
+{
+    icon_back_nor,
+}

@@ -1,0 +1,78 @@
+// Stand-in for Unity's WWW and UnityWebRequest: real HTTP through WebClient on a worker thread (Mono's
+// WebClient follows http_proxy), done when the reply is in; a coroutine that yields one waits for it.
+using System;
+using System.Net;
+using System.Threading;
+using UnityEngine.Networking;
+
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction
+    {
+        volatile bool done;
+
+        public WWW(string url)
+        {
+            this.url = url;
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                try
+                {
+                    bytes = new WebClient().DownloadData(url);
+                }
+                catch (WebException e)
+                {
+                    error = e.Message;
+                }
+                done = true;
+            });
+        }
+
+        public string url { get; private set; }
+        public string error { get; private set; }
+        public byte[] bytes { get; private set; }
+        public bool isDone { get { return done; } }
+        public float progress { get { return done ? 1 : 0; } }
+        public string text { get { return bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString(bytes); } }
+        public override bool keepWaiting { get { return !done; } }
+
+        public Texture2D texture
+        {
+            get
+            {
+                var t = new Texture2D(2, 2);
+                if (bytes != null) t.LoadImage(bytes);
+                return t;
+            }
+        }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    public class UnityWebRequest
+    {
+        string url;
+        public DownloadHandler downloadHandler { get; private set; }
+
+        public static UnityWebRequest GetTexture(string uri) { return new UnityWebRequest { url = uri, downloadHandler = new DownloadHandler() }; }
+
+        public AsyncOperation Send()
+        {
+            var op = new AsyncOperation();
+            var www = new WWW(url);
+            ThreadPool.QueueUserWorkItem(_ =>
+            {
+                while (!www.isDone) Thread.Sleep(1);
+                downloadHandler.data = www.bytes;
+                op.isDone = true;
+            });
+            return op;
+        }
+    }
+
+    public class DownloadHandler
+    {
+        public byte[] data { get; internal set; }
+    }
+}
