@@ -4,37 +4,53 @@
 //   click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | open POPENUM [ARG] | scene SCENEBASEENUM [ARGS] | show | quit
 // PATH is the end of an active object's path, e.g. "Keys/3"; the newest match is taken.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Host
 {
+    /// <summary>Frames run in real time; a command is taken when the pause after the last one is over.</summary>
     public static void Main()
     {
-        BuildStartScene();
-        Player.Run(1);
-        string line;
-        while (!Player.QuitRequested && (line = Console.ReadLine()) != null)
+        var lines = new BlockingCollection<string>();
+        new Thread(() =>
         {
-            string[] words = line.Trim().Split(new[] { ' ' }, 3);
-            if (words[0] == "quit") break;
-            try
+            string read;
+            while ((read = Console.ReadLine()) != null) lines.Add(read);
+            lines.Add("quit");
+        }) { IsBackground = true }.Start();
+        BuildStartScene();
+        float resume = 2;
+        string line;
+        while (!Player.QuitRequested)
+        {
+            if (Time.time >= resume && lines.TryTake(out line))
             {
-                Command(words);
+                string[] words = line.Trim().Split(new[] { ' ' }, 3);
+                if (words[0] == "quit") break;
+                try
+                {
+                    resume = Time.time + Command(words);
+                }
+                catch (Exception e)
+                {
+                    Console.WriteLine("! " + e.Message);
+                }
             }
-            catch (Exception e)
-            {
-                Console.WriteLine("! " + e.Message);
-            }
+            Player.Step(1f / 60);
+            Thread.Sleep(16);
         }
         Console.WriteLine(Player.QuitRequested ? "the app quit" : "bye");
     }
 
-    static void Command(string[] w)
+    /// <summary>Runs a command; returns how long to let the app run before the next one.</summary>
+    static float Command(string[] w)
     {
         string rest = w.Length > 1 ? string.Join(" ", w.Skip(1)) : null;
         switch (w[0])
@@ -42,17 +58,17 @@ public static class Host
             case "click": Click(rest); break;
             case "type": Type(w[1], w.Length > 2 ? w[2] : string.Empty); break;
             case "key": Player.Press((KeyCode)Enum.Parse(typeof(KeyCode), w[1])); break;
-            case "wait": Player.Run(float.Parse(w[1])); return;
+            case "wait": return float.Parse(w[1]);
             case "open": Open(w[1], w.Length > 2 ? w[2] : null); break;
             case "scene":
                 object[] args = w.Length > 2 ? w[2].Split(' ').Select(a => { int i; return int.TryParse(a, out i) ? (object)i : a; }).ToArray() : new object[0];
                 SceneManager.Get().OpenScene((SceneBaseEnum)Enum.Parse(typeof(SceneBaseEnum), w[1]), args);
                 break;
-            case "show": Console.Write(Show()); return;
-            case "": return;
+            case "show": Console.Write(Show()); return 0;
+            case "": return 0;
             default: throw new ArgumentException("unknown command " + w[0]);
         }
-        Player.Run(0.5f);
+        return 0.5f;
     }
 
     /// <summary>The start scene, as the Unity player would load it.</summary>

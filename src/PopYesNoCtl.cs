@@ -31,9 +31,4 @@ public class PopYesNoCtl : PopBase
     {
         Destroy(gameObject);
     }
-
-    public void ClkClose()
-    {
-        PopUIManager.Close(PopEnum.YesNo);
-    }
 }

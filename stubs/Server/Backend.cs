@@ -53,6 +53,7 @@ public class Backend
     public readonly Dictionary<string, User> Users = new Dictionary<string, User>();
     public readonly Dictionary<string, string> Codes = new Dictionary<string, string>();
     public readonly HashSet<string> ReferralCodes = new HashSet<string> { "KIDS2026" };
+    public readonly List<string> Visitors = new List<string>();
 
     readonly HttpListener listener = new HttpListener();
     readonly Dictionary<string, Func<Request, object>> routes = new Dictionary<string, Func<Request, object>>();
@@ -87,9 +88,11 @@ public class Backend
             Console.WriteLine("verification code for " + r["phone"] + ": " + code);
             return Ok(string.Empty);
         };
-        routes["/api/UserInfo/VerifyCode"] = r => Codes.ContainsKey(r["phone"] ?? "")
-            ? Ok(JsonMapper.ToJson(new Dictionary<string, object> { { "UserId", Users.ContainsKey(r["phone"]) ? Users[r["phone"]].Id : 0 }, { "Phone", r["phone"] }, { "VerifyCode", string.Empty }, { "ExpiredTime", DateTime.Now.AddMinutes(5).ToString("yyyy-MM-dd HH:mm:ss") } }))
-            : Fail("请先获取验证码");
+        routes["/api/UserInfo/VerifyCode"] = r => Ok(JsonMapper.ToJson(new Dictionary<string, object>
+        {
+            { "UserId", Users.ContainsKey(r["phone"] ?? "") ? Users[r["phone"]].Id : 0 }, { "Phone", r["phone"] }, { "VerifyCode", string.Empty },
+            { "ExpiredTime", DateTime.Now.AddMinutes(5).ToString("yyyy-MM-dd HH:mm:ss") },
+        }));
         routes["/api/UserInfo/Register"] = r =>
         {
             string code;
@@ -101,7 +104,11 @@ public class Backend
             return Ok(user);
         };
         routes["/api/ReferralCode/BindingReferralCode"] = r => ReferralCodes.Contains(r["referralcode"] ?? "") ? Ok("1") : Fail("推荐码无效");
-        routes["/api/BackgroundOperation/VisitorRecords"] = r => Ok(string.Empty);
+        routes["/api/BackgroundOperation/VisitorRecords"] = r =>
+        {
+            Visitors.Add(r["Service"]);
+            return Ok(string.Empty);
+        };
         routes["/api/Course/IntroductionToCurriculumSystem"] = r => Ok(new[] { "L0启蒙课程|3-4岁：数与量的启蒙", "L1基础课程|4-5岁：数的认识与比较", "L2进阶课程|5-6岁：加减与空间" }
             .Select((s, i) => new Dictionary<string, object> { { "Id", i + 1 }, { "Title", s.Split('|')[0] }, { "Content", s.Split('|')[1] } }).ToArray());
         routes["/api/UserInfo/GamePath"] = r => Ok(new Dictionary<string, object> { { "UserId", r.UserId }, { "MPathFullXiaoBan", 0 }, { "MPathFullZhongBan", 0 }, { "MPathFullDaBan", 0 }, { "MPlayIndexXiaoBan", 0 }, { "MPlayIndexZhongBan", 0 }, { "MPlayIndexDaBan", 0 } });

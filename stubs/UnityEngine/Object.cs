@@ -163,6 +163,8 @@ namespace UnityEngine
         public GameObject gameObject { get { return m_GameObject; } }
         public Transform transform { get { return m_GameObject.m_Transform; } }
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
+        /// <summary>A script made with new (tos_default) has no object: it prints as null, as in Unity.</summary>
+        public override string ToString() { return m_GameObject == null ? "null" : name; }
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
