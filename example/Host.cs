@@ -2,7 +2,7 @@
 // load (Canvas with CanvasScene and CanvasTop, the Global object with its fields set, the CameraAlbumController
 // object), steps frames, and reads commands on standard input:
 //   click PATH | type PATH TEXT | key KEYCODE | wait SECONDS | open POPENUM [ARG] | scene SCENEBASEENUM [ARGS] | show | quit
-// PATH is the end of an active object's path, e.g. "Keys/3"; the newest match is taken.
+// PATH is the end of an active object's path, e.g. "Keys/3"; the newest match is taken, or the N-th with "PATH#N".
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -94,23 +94,37 @@ public static class Host
         return global;
     }
 
-    /// <summary>The newest active object whose path ends with the given one.</summary>
+    /// <summary>
+    /// The newest active object whose path ends with the given one; "PATH#N/REST" takes the N-th match (from 0) of
+    /// PATH in screen order, then its active descendant REST. Null when there is none.
+    /// </summary>
     public static GameObject Find(string path)
     {
-        GameObject found = All().LastOrDefault(t => (Path(t) + "/").EndsWith("/" + path + "/") || Path(t) == path)?.gameObject;
-        if (found == null) throw new ArgumentException("no active object " + path);
-        return found;
+        string[] parts = path.Split(new[] { '#' }, 2);
+        Transform[] matches = All().Where(t => (Path(t) + "/").EndsWith("/" + parts[0] + "/") || Path(t) == parts[0]).ToArray();
+        string[] rest = parts.Length > 1 ? parts[1].Split(new[] { '/' }, 2) : new[] { (matches.Length - 1).ToString() };
+        int index = int.Parse(rest[0]);
+        Transform found = index >= 0 && index < matches.Length ? matches[index] : null;
+        if (found != null && rest.Length > 1) found = found.Find(rest[1]);
+        return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+    }
+
+    static GameObject Shown(string path)
+    {
+        GameObject go = Find(path);
+        if (go == null) throw new ArgumentException("no active object " + path);
+        return go;
     }
 
     public static void Click(string path)
     {
-        foreach (IPointerClickHandler handler in Find(path).GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>())
+        foreach (IPointerClickHandler handler in Shown(path).GetComponents<MonoBehaviour>().OfType<IPointerClickHandler>())
             handler.OnPointerClick(new PointerEventData());
     }
 
     public static void Type(string path, string text)
     {
-        InputField field = Find(path).GetComponent<InputField>();
+        InputField field = Shown(path).GetComponent<InputField>();
         field.text = text;
         field.onEndEdit.Invoke(text);
     }

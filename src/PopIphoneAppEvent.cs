@@ -33,6 +33,8 @@ public class PopPayMent : PopBase
 
         CameraAlbumController.instance.ApiPayiOSCallback += CallbackiOS_ApiPay;
 
+        Global.instance.AndroidPayCallback += CallbackAndroid_Pay;
+
 
     }
 

@@ -21,17 +21,31 @@ public class App : IDisposable
     {
         var backend = new Backend();
         backend.Start(Port);
+        System.Threading.ThreadPool.SetMinThreads(32, 32);
         WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + Port);
         return backend;
     }
 
-    public App(string folder = null)
+    /// <summary>With a phone: a known user whose contract and phone are saved, so the app signs in on start.</summary>
+    public App(string folder = null, string phone = null)
     {
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
         Player.Reset(Folder);
+        if (phone != null)
+        {
+            Known(phone, 0);
+            PrefsPort.SetIsPopContract(true);
+            PrefsPort.SetAutoLoginPhone(phone);
+        }
         Host.BuildStartScene();
-        Until(() => SceneManager.Get().Curent != null);
+        Until(() => SceneManager.Get().Curent != null && (phone == null || SceneManager.Get().Curent.Scene == SceneBaseEnum.Twopack));
         Player.Run(0.5f);
+    }
+
+    public static Backend.User Known(string phone, int guidePage, bool exchange = false)
+    {
+        var user = new Backend.User { Id = 500 + Backend.Users.Count, Phone = phone, Name = "小明", GuidePage = guidePage, Exchange = exchange };
+        return Backend.Users[phone] = user;
     }
 
     /// <summary>Lets the replies still on their way land in this run before the scene goes.</summary>
@@ -41,15 +55,16 @@ public class App : IDisposable
         Player.Reset();
     }
 
-    /// <summary>Runs frames until the condition holds (false after ten seconds of game time).</summary>
-    public static bool Until(Func<bool> done, float seconds = 10)
+    /// <summary>Runs frames until the condition holds (false after ten seconds).</summary>
+    public static bool Until(Func<bool> done)
     {
-        for (float t = 0; t < seconds; t += 1f / 60)
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!done())
         {
-            if (done()) return true;
+            if (clock.Elapsed.TotalSeconds > 10) return false;
             Player.Run(1f / 60);
         }
-        return done();
+        return true;
     }
 
     public static void Click(string path)
@@ -63,5 +78,5 @@ public class App : IDisposable
     /// <summary>The newest tip's text.</summary>
     public static string Tip() { return Text("TipServer/Text"); }
 
-    public static bool Shows(string name) { return GameObject.Find(name) != null; }
+    public static bool Shows(string path) { return Host.Find(path) != null; }
 }

@@ -10,6 +10,12 @@ public class LockChildTest
     static int OpenLock(System.Action callback)
     {
         ((LockChildCtl)PopUIManager.Open(PopEnum.LockChild)).mCallback = callback;
+        return Answer();
+    }
+
+    /// <summary>The answer to the open lock's question.</summary>
+    public static int Answer()
+    {
         Player.Run(0.5f);
         int a = int.Parse(Shown("Num1")), b = int.Parse(Shown("Num2"));
         switch (Shown("Erator"))
@@ -20,7 +26,7 @@ public class LockChildTest
         }
     }
 
-    static void Press(string digits)
+    public static void Press(string digits)
     {
         foreach (char d in digits)
         {

@@ -21,12 +21,6 @@ public class SignInTest
         App.Click("login_register/Button");
     }
 
-    static Backend.User Known(string phone, int guidePage, bool exchange = false)
-    {
-        var user = new Backend.User { Id = 500 + App.Backend.Users.Count, Phone = phone, Name = "小明", GuidePage = guidePage, Exchange = exchange };
-        return App.Backend.Users[phone] = user;
-    }
-
     [Fact]
     public void StartShowsLoginUnderTheContractWithTheDefaultBundlesChecked()
     {
@@ -136,7 +130,7 @@ public class SignInTest
     [Fact]
     public void KnownUserGoesStraightInAndTheNextStartSignsInWithoutTheLoginUI()
     {
-        Backend.User user = Known("13900000003", 0);
+        Backend.User user = App.Known("13900000003", 0);
         using (var app = new App())
         {
             AcceptContract();
@@ -181,7 +175,7 @@ public class SignInTest
     [Fact]
     public void SkippingTheStagesSetsTheFirstAndOpensTheExchangeForItsUsers()
     {
-        Backend.User user = Known("13900000004", 1, true);
+        Backend.User user = App.Known("13900000004", 1, true);
         using (new App())
         {
             AcceptContract();

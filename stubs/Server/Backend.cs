@@ -54,6 +54,12 @@ public class Backend
     public readonly Dictionary<string, string> Codes = new Dictionary<string, string>();
     public readonly HashSet<string> ReferralCodes = new HashSet<string> { "KIDS2026" };
     public readonly List<string> Visitors = new List<string>();
+    public readonly List<Dictionary<string, object>> Addresses = new List<Dictionary<string, object>>();
+    public readonly List<Dictionary<string, object>> Orders = new List<Dictionary<string, object>>();
+    int lastId = 100;
+
+    /// <summary>The course packages: 1-4 online courses, 5 the mini program, 6 the limited offer.</summary>
+    static readonly string[] Packages = { "L0启蒙课程|299|0|3-4岁", "L1基础课程|299|0|4-5岁", "L2进阶课程|299|0|5-6岁", "完整课程包|799|0|3-6岁", "小程序砍课|0|1|3-6岁", "限时体验课|49|1|3-6岁" };
 
     readonly HttpListener listener = new HttpListener();
     readonly Dictionary<string, Func<Request, object>> routes = new Dictionary<string, Func<Request, object>>();
@@ -114,6 +120,52 @@ public class Backend
         routes["/api/UserInfo/GamePath"] = r => Ok(new Dictionary<string, object> { { "UserId", r.UserId }, { "MPathFullXiaoBan", 0 }, { "MPathFullZhongBan", 0 }, { "MPathFullDaBan", 0 }, { "MPlayIndexXiaoBan", 0 }, { "MPlayIndexZhongBan", 0 }, { "MPlayIndexDaBan", 0 } });
         routes["/api/UserInfo/GainMedalData"] = r => Ok(new Dictionary<string, object> { { "UserId", r.UserId }, { "Coin", 0 }, { "Medal", 0 } });
         routes["/api/UserInfo/AllGameData"] = r => Ok(new object[0]);
+        routes["/api/FirstIteration/ListOfGoods"] = r => Ok(Enumerable.Range(1, 6).Select(id => ShopItem(id, r.UserId)).ToArray());
+        routes["/api/Course/ListOfGoods"] = r => Ok(new Dictionary<string, object>
+        {
+            { "curriculumPackageDtoList", Enumerable.Range(1, 6).Select(id => ShopItem(id, r.UserId)).ToArray() },
+            { "stageOfThePriceList", Enumerable.Range(0, 3).Select(age => new Dictionary<string, object> { { "AgeStage", age }, { "Number", 1 }, { "Price", 49 } }).ToArray() },
+        });
+        routes["/api/FirstIteration/CommodityDetails"] = r =>
+        {
+            int id = int.Parse(r["curriculumPackageId"]);
+            string[] p = Packages[id - 1].Split('|');
+            return Ok(new Dictionary<string, object>
+            {
+                { "Id", id }, { "Title", p[0] }, { "Price", double.Parse(p[1]) }, { "originalprice", double.Parse(p[1]) + 100 }, { "ApplyPhase", p[3] },
+                { "details", string.Join("\\r\\n", Enumerable.Range(0, 3).Select(i => Image("detail" + id + "_" + i))) }, { "IconUrl", Image("course" + id) },
+                { "AbilityImprovement", "数感|逻辑" }, { "GamificationCourse", "48节游戏课" }, { "TestLiftingProblem", string.Empty }, { "Animation", string.Empty },
+                { "Description", p[0] }, { "RemainingQuantity", 50 }, { "ServiceContent", "专属老师辅导;每周学习报告;配套教具" }, { "IsBought", Paid(r.UserId, id) },
+            });
+        };
+        routes["/api/Course/FreeGiftList"] = r => Ok(int.Parse(r["curriculumPackageId"]) > 4 ? new object[0] : new object[]
+        {
+            new Dictionary<string, object> { { "Title", "配套绘本" }, { "CurriculumPackageId", int.Parse(r["curriculumPackageId"]) }, { "ImgURL", Image("book1") + ";" + Image("book2") + ";" + Image("book3") } },
+            new Dictionary<string, object> { { "Title", "文具礼包" }, { "CurriculumPackageId", int.Parse(r["curriculumPackageId"]) }, { "ImgURL", Image("stationery") } },
+        });
+        routes["/api/UserInfo/ShippingAddressList"] = r => Ok(Addresses.Where(a => (int)a["UserId"] == r.UserId).ToArray());
+        routes["/api/UserInfo/SaveTheShippingAddress"] = r =>
+        {
+            Dictionary<string, object> address = JsonMapper.ToObject<Dictionary<string, object>>(r.Body);
+            if ((int)address["Id"] == 0) address["Id"] = ++lastId;
+            else Addresses.RemoveAll(a => (int)a["Id"] == (int)address["Id"]);
+            foreach (var other in Addresses.Where(a => a["UserId"].Equals(address["UserId"])))
+            {
+                if ((bool)address["IsDefault"]) other["IsDefault"] = false;
+                if ((bool)address["IsSelect"]) other["IsSelect"] = false;
+            }
+            Addresses.Add(address);
+            return Ok(address["Id"]);
+        };
+        routes["/api/UserInfo/DeleteTheShippingAddress"] = r => Addresses.RemoveAll(a => a["Id"].ToString() == r["shippingAddressId"]) > 0 ? "1" : "0";
+        routes["/api/FirstIteration/UserPlaceOrderIAA"] = r =>
+        {
+            string number = PlaceOrder(r);
+            if (r["flag"] == "0") return Ok("app_id=stand-in&out_trade_no=" + number);
+            return Ok(new Dictionary<string, object> { { "appid", "stand-in" }, { "noncestr", "n" + number }, { "partnerid", "1" }, { "package", "Sign=WXPay" }, { "prepayid", "wx" + number }, { "sign", "s" + number }, { "timestamp", "0" } });
+        };
+        routes["/api/Order/ApplePay"] = r => Ok(PlaceOrder(r));
+        routes["/api/Order/ValidateApplePay"] = r => Fail("凭证无效");
         routes["/api/Course/EnglishNamesOfPurchasedAndFreeGames"] = r => Ok(new[] { new Dictionary<string, object> { { "GameEnum", "KnowTheTriangle" }, { "Free", 1 } } });
     }
 
@@ -127,7 +179,7 @@ public class Backend
             {
                 HttpListenerContext context;
                 try { context = listener.GetContext(); } catch (HttpListenerException) { return; }
-                ThreadPool.QueueUserWorkItem(_ => Handle(context));
+                new Thread(() => Handle(context)) { IsBackground = true }.Start();
             }
         }) { IsBackground = true }.Start();
     }
@@ -148,10 +200,17 @@ public class Backend
         context.Response.StatusCode = 200;
         if (r.Path.StartsWith("/res/"))
             reply = File(string.Join("/", r.Path.Split('/').Skip(3)));
+        else if (r.Path.StartsWith("/img/"))
+            reply = File(r.Path);
         else if (r.Path == "/userinfo/serviceruleV2.html")
             reply = Encoding.UTF8.GetBytes("<html><body>用户服务协议</body></html>");
         else if (routes.TryGetValue(r.Path, out route))
-            lock (this) reply = Encoding.UTF8.GetBytes(JsonMapper.ToJson(route(r)));
+            lock (this)
+            {
+                object answer;
+                try { answer = route(r); } catch (Exception e) { answer = Fail(e.Message); }
+                reply = Encoding.UTF8.GetBytes(answer as string ?? JsonMapper.ToJson(answer));
+            }
         if (reply == null)
         {
             context.Response.StatusCode = 404;
@@ -159,6 +218,35 @@ public class Backend
         }
         context.Response.OutputStream.Write(reply, 0, reply.Length);
         context.Response.Close();
+    }
+
+    static string Image(string name) { return "http://api.example/img/" + name + ".png"; }
+
+    bool Paid(int userId, int package) { return Orders.Any(o => (int)o["UserId"] == userId && (int)o["CurriculumPackageId"] == package && (bool)o["IsPayment"]); }
+
+    Dictionary<string, object> ShopItem(int id, int userId)
+    {
+        string[] p = Packages[id - 1].Split('|');
+        return new Dictionary<string, object>
+        {
+            { "Id", id }, { "Title", p[0] }, { "Price", double.Parse(p[1]) }, { "OriginalPrice", double.Parse(p[1]) + 100 }, { "ProductTypes", int.Parse(p[2]) },
+            { "IconUrl", Image("course" + id) }, { "VerticalIconUrl", Image("course" + id + "_v") }, { "BuyNum", 100 + id }, { "IsPay", Paid(userId, id) },
+            { "CanBugNumber", 1 }, { "AllCourseNumber", 48 }, { "CurriculaTime", "2027-01-01" },
+        };
+    }
+
+    /// <summary>A new unpaid order for the asked package; answers its number.</summary>
+    string PlaceOrder(Request r)
+    {
+        int package = int.Parse(r["curriculumPackageId"]);
+        string number = "NO" + (++lastId);
+        Orders.Add(new Dictionary<string, object>
+        {
+            { "UserId", r.UserId }, { "Id", lastId }, { "OrderNumber", number }, { "CurriculumPackageTitle", Packages[package - 1].Split('|')[0] },
+            { "price", double.Parse(Packages[package - 1].Split('|')[1]) }, { "PurchaseQuantity", 1 }, { "IsPayment", false }, { "CurriculumPackageId", package },
+            { "PayTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm") }, { "IconUrl", Image("course" + package) }, { "Description", string.Empty }, { "State", "已付款" },
+        });
+        return number;
     }
 
     static Dictionary<string, object> Ok(object data) { return new Dictionary<string, object> { { "Code", 1 }, { "Message", string.Empty }, { "Data", data } }; }

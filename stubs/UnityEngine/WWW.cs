@@ -1,4 +1,4 @@
-// Stand-in for Unity's WWW and UnityWebRequest: real HTTP through WebClient on a worker thread (Mono's
+// Stand-in for Unity's WWW and UnityWebRequest: real HTTP through WebClient on a thread of its own (Mono's
 // WebClient follows http_proxy), done when the reply is in; a coroutine that yields one waits for it.
 using System;
 using System.Net;
@@ -14,7 +14,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
-            ThreadPool.QueueUserWorkItem(_ =>
+            new Thread(() =>
             {
                 try
                 {
@@ -25,7 +25,7 @@ namespace UnityEngine
                     error = e.Message;
                 }
                 done = true;
-            });
+            }) { IsBackground = true }.Start();
         }
 
         public string url { get; private set; }
@@ -61,12 +61,12 @@ namespace UnityEngine.Networking
         {
             var op = new AsyncOperation();
             var www = new WWW(url);
-            ThreadPool.QueueUserWorkItem(_ =>
+            new Thread(() =>
             {
                 while (!www.isDone) Thread.Sleep(1);
                 downloadHandler.data = www.bytes;
                 op.isDone = true;
-            });
+            }) { IsBackground = true }.Start();
             return op;
         }
     }
