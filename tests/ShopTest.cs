@@ -117,7 +117,7 @@ public class ShopTest
     {
         using (new App(phone: "13700000004"))
         {
-            App.Backend.Orders.Add(new Dictionary<string, object> { { "UserId", StudentInfo.Get().userid }, { "CurriculumPackageId", 2 }, { "IsPayment", true } });
+            App.Backend.Orders.Add(new Dictionary<string, object> { { "Id", 0 }, { "UserId", StudentInfo.Get().userid }, { "CurriculumPackageId", 2 }, { "IsPayment", true } });
             OpenShop();
             OpenDetail("prefabBg/4");
             App.Click("down/paybtn");

@@ -166,6 +166,33 @@ public class Backend
         };
         routes["/api/Order/ApplePay"] = r => Ok(PlaceOrder(r));
         routes["/api/Order/ValidateApplePay"] = r => Fail("凭证无效");
+        routes["/api/Order/UserOrders"] = r => Ok(Orders.Where(o => (int)o["UserId"] == r.UserId).ToArray());
+        routes["/api/Order/DeletionUserOrders"] = r => Orders.RemoveAll(o => o["Id"].ToString() == r["orderId"]) > 0 ? Ok(1) : Fail("订单不存在");
+        routes["/api/UserInfo/TotalTime"] = r => Ok(new Dictionary<string, object> { { "UserId", r.UserId }, { "LearningTime", 120 }, { "LearningDays", 7 } });
+        routes["/api/UserInfo/UserSetting"] = r =>
+        {
+            JsonData setting = JsonMapper.ToObject(r.Body);
+            User user = UserById((int)setting["userId"]);
+            user.LoginMethod = (int)setting["loginMethod"];
+            user.ModeSetting = (int)setting["modeSetting"];
+            user.LearningRate = (int)setting["learningRate"];
+            user.ScreenTime = (int)setting["screenTime"];
+            user.GuidePage = (int)setting["guidePage"];
+            user.BackgroundMusic = (int)setting["backgroundMusic"];
+            user.Pattern = (int)setting["Pattern"];
+            return Ok(1);
+        };
+        routes["/api/UserInfo/ModifyInformation"] = r =>
+        {
+            JsonData information = JsonMapper.ToObject(r.Body);
+            User user = UserById((int)information["id"]);
+            user.Name = (string)information["name"];
+            user.Birthday = (string)information["birthday"];
+            user.Gender = (int)information["genderType"];
+            user.HeadPortrait = (int)information["headPortrait"];
+            return Ok(1);
+        };
+        routes["/api/UserInfo/Logout"] = r => UserById(r.UserId) != null ? Ok(1) : Fail("用户不存在");
         routes["/api/Course/EnglishNamesOfPurchasedAndFreeGames"] = r => Ok(new[] { new Dictionary<string, object> { { "GameEnum", "KnowTheTriangle" }, { "Free", 1 } } });
     }
 
@@ -220,6 +247,8 @@ public class Backend
         context.Response.Close();
     }
 
+    public User UserById(int id) { return Users.Values.FirstOrDefault(u => u.Id == id); }
+
     static string Image(string name) { return "http://api.example/img/" + name + ".png"; }
 
     bool Paid(int userId, int package) { return Orders.Any(o => (int)o["UserId"] == userId && (int)o["CurriculumPackageId"] == package && (bool)o["IsPayment"]); }
@@ -250,7 +279,7 @@ public class Backend
     }
 
     static Dictionary<string, object> Ok(object data) { return new Dictionary<string, object> { { "Code", 1 }, { "Message", string.Empty }, { "Data", data } }; }
-    static Dictionary<string, object> Fail(string message) { return new Dictionary<string, object> { { "Code", 0 }, { "Message", message }, { "Data", null } }; }
+    static Dictionary<string, object> Fail(string message) { return new Dictionary<string, object> { { "Code", 0 }, { "Message", message } }; }
 
     static string Md5(byte[] bytes)
     {
