@@ -31,6 +31,8 @@ public class App : IDisposable
     {
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
         Player.Reset(Folder);
+        Backend.Md5Answers.Clear();
+        Backend.AboutPages = 3;
         if (phone != null)
         {
             Known(phone, 0);

@@ -14,7 +14,7 @@ public class LockChildTest
     }
 
     /// <summary>The answer to the open lock's question.</summary>
-    public static int Answer()
+    internal static int Answer()
     {
         Player.Run(0.5f);
         int a = int.Parse(Shown("Num1")), b = int.Parse(Shown("Num2"));
@@ -26,7 +26,7 @@ public class LockChildTest
         }
     }
 
-    public static void Press(string digits)
+    internal static void Press(string digits)
     {
         foreach (char d in digits)
         {

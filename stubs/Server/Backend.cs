@@ -54,6 +54,10 @@ public class Backend
     public readonly Dictionary<string, string> Codes = new Dictionary<string, string>();
     public readonly HashSet<string> ReferralCodes = new HashSet<string> { "KIDS2026" };
     public readonly List<string> Visitors = new List<string>();
+    /// <summary>MD5s that the Resources route answers in place of the served bytes' own (null leaves the path out).</summary>
+    public readonly Dictionary<string, string> Md5Answers = new Dictionary<string, string>();
+    /// <summary>How many about pages there are: about.jpg, about_02.jpg, ...; the next one is missing.</summary>
+    public int AboutPages = 3;
     public readonly List<Dictionary<string, object>> Addresses = new List<Dictionary<string, object>>();
     public readonly List<Dictionary<string, object>> Orders = new List<Dictionary<string, object>>();
     int lastId = 100;
@@ -84,8 +88,9 @@ public class Backend
             { "Introduction", "新版本 " + ApkVersion }, { "Size", 0 }, { "ForcedUpdating", false },
         });
         routes["/api/Resource/UrlPrefix"] = r => Ok("http://api.example/res");
-        routes["/api/Resource/Resources"] = r => Ok(JsonMapper.ToObject<string[]>(r.Body)
-            .Select(path => new Dictionary<string, object> { { "FilePath", path }, { "Md5Code", Md5(File(path)) }, { "System", r["system"] }, { "Version", r["version"] } }).ToArray());
+        routes["/api/Resource/Resources"] = r => Ok(JsonMapper.ToObject<string[]>(r.Body).Where(path => !Md5Answers.ContainsKey(path) || Md5Answers[path] != null)
+            .Select(path => new Dictionary<string, object> { { "FilePath", path }, { "Md5Code", Md5Answers.ContainsKey(path) ? Md5Answers[path] : Md5(File(path)) }, { "System", r["system"] }, { "Version", r["version"] } }).ToArray());
+        routes["/api/UserInfo/UpdateUserMachine"] = r => Ok(null);
         routes["/api/UserInfo/VerifyPhone"] = r => Users.ContainsKey(r["phone"] ?? "") ? Ok(Users[r["phone"]]) : Fail("该手机号尚未注册");
         routes["/api/UserInfo/SendVerifyCode"] = r =>
         {
@@ -228,6 +233,8 @@ public class Backend
         if (r.Path.StartsWith("/res/"))
             reply = File(string.Join("/", r.Path.Split('/').Skip(3)));
         else if (r.Path.StartsWith("/img/"))
+            reply = File(r.Path);
+        else if (r.Path.StartsWith("/app/about") && (r.Path == "/app/about.jpg" ? 1 : int.Parse(new string(r.Path.Where(char.IsDigit).ToArray()))) <= AboutPages)
             reply = File(r.Path);
         else if (r.Path == "/userinfo/serviceruleV2.html")
             reply = Encoding.UTF8.GetBytes("<html><body>用户服务协议</body></html>");
