@@ -104,19 +104,13 @@ public class StudentInfo
     /// </summary>
     public void InitFromAndroid_Path()
     {
-        if (-1 == userid)
-        {
-            mInitProgress++;
-            return;
-        }
-        ServerManager.Instance.GetAsync(ServerUrl.GamePath, tos_default.New().AddUserId(), (string json) =>
+        Load(ServerUrl.GamePath, (string json) =>
         {
             toc_default<toc_data_gamepath> toc = JsonManager.Json2Object<toc_default<toc_data_gamepath>>(json);
             if (1 == toc.Code)
             {
                 mPathData.mPathFull_Xiaoban = toc.Data.MPathFullXiaoBan;
             }
-            mInitProgress++;
         });
     }
 
@@ -125,16 +119,7 @@ public class StudentInfo
     /// </summary>
     public void InitFromAndroid_Reward()
     {
-        if (-1 == userid)
-        {
-            mInitProgress++;
-            return;
-        }
-        ServerManager.Instance.GetAsync(ServerUrl.GetMedalData, tos_default.New().AddUserId(), (string json) =>
-        {
-            mRewardData = json;
-            mInitProgress++;
-        });
+        Load(ServerUrl.GetMedalData, (string json) => mRewardData = json);
     }
 
     /// <summary>
@@ -142,14 +127,22 @@ public class StudentInfo
     /// </summary>
     public void InitFromAndroid_GameData()
     {
+        Load(ServerUrl.AllGameData, (string json) => mGameData = json);
+    }
+
+    /// <summary>
+    /// Fetches the child's data from url, keeps it, then counts one in mInitProgress; a guest fetches nothing.
+    /// </summary>
+    void Load(string url, Action<string> keep)
+    {
         if (-1 == userid)
         {
             mInitProgress++;
             return;
         }
-        ServerManager.Instance.GetAsync(ServerUrl.AllGameData, tos_default.New().AddUserId(), (string json) =>
+        ServerManager.Instance.GetAsync(url, tos_default.New().AddUserId(), (string json) =>
         {
-            mGameData = json;
+            keep(json);
             mInitProgress++;
         });
     }

@@ -1,8 +1,5 @@
 // Stand-in for the Unity IAP store (UnityEngine.Purchasing): billing, so it never sells. Initialising succeeds;
 // every purchase answers "failed" to the store listener.
-using System.Collections.Generic;
-using System.Linq;
-
 namespace UnityEngine.Purchasing
 {
     public enum ProductType { Consumable, NonConsumable, Subscription }
@@ -44,9 +41,8 @@ namespace UnityEngine.Purchasing
 
     public class ConfigurationBuilder
     {
-        internal readonly List<string> products = new List<string>();
         public static ConfigurationBuilder Instance(IPurchasingModule module) { return new ConfigurationBuilder(); }
-        public ConfigurationBuilder AddProduct(string id, ProductType type) { products.Add(id); return this; }
+        public ConfigurationBuilder AddProduct(string id, ProductType type) { return this; }
     }
 
     public static class UnityPurchasing

@@ -31,7 +31,6 @@ namespace Spine
     public class TrackEntry
     {
         public string Animation { get; internal set; }
-        public bool Loop { get; internal set; }
     }
 
     public class AnimationState
@@ -41,7 +40,7 @@ namespace Spine
 
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            return Tracks[trackIndex] = new TrackEntry { Animation = animationName, Loop = loop };
+            return Tracks[trackIndex] = new TrackEntry { Animation = animationName };
         }
     }
 }

@@ -29,6 +29,15 @@ public class ShopTest
         Assert.Equal(SceneBaseEnum.SendGoodsAddress, SceneManager.Get().Curent.Scene);
     }
 
+    /// <summary>The address scene with one address, as a buyer coming back from adding it sees it.</summary>
+    static void OpenAddressSceneWithAnAddress()
+    {
+        OpenAddressScene();
+        App.Click("GoodsInfo/address");
+        AddAddress("张三", true);
+        App.Click("SendGoodsAddress/back");
+    }
+
     static void AddAddress(string name, bool asDefault)
     {
         App.Click("AddressInfo/add");
@@ -195,10 +204,7 @@ public class ShopTest
     {
         using (new App(phone: "13700000007"))
         {
-            OpenAddressScene();
-            App.Click("GoodsInfo/address");
-            AddAddress("张三", true);
-            App.Click("SendGoodsAddress/back");
+            OpenAddressSceneWithAnAddress();
             Global.instance.payWeChatApkState = PayWeChatApkState.NoWeCaht;
             App.Click("DownPay/paybtn");
             Assert.Equal("请安装微信", App.Tip());
@@ -247,10 +253,7 @@ public class ShopTest
     {
         using (new App(phone: "13700000009"))
         {
-            OpenAddressScene();
-            App.Click("GoodsInfo/address");
-            AddAddress("张三", true);
-            App.Click("SendGoodsAddress/back");
+            OpenAddressSceneWithAnAddress();
             Application.platform = RuntimePlatform.IPhonePlayer;
             try
             {

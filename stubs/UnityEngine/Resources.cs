@@ -129,11 +129,7 @@ namespace UnityEngine
     /// <summary>Plays nothing: the stand-in has no sound device.</summary>
     public class AudioSource : Behaviour
     {
-        public float volume = 1;
-        public AudioClip clip;
         public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
-        public void Play() { }
-        public void Stop() { }
     }
 
     public class BoxCollider : Component
