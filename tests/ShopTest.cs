@@ -215,8 +215,9 @@ public class ShopTest
             Assert.Equal(orders + 1, App.Backend.Orders.Count);
             Assert.Equal("weichatPay", AndroidJavaObject.Calls.Single()[1]);
             Assert.Equal("支付失败", App.Tip());
+            int asked = App.Backend.Requests.Count;
             Global.instance.CallbackAndroid_Pay("true");
-            Player.Run(0.5f);
+            Assert.True(App.Until(() => App.Backend.Requests.Skip(asked).SkipWhile(r => r != "/api/Course/ListOfGoods").Contains("/api/FirstIteration/CommodityDetails")));
             Assert.Equal(SceneBaseEnum.BuyCourseSuccess, SceneManager.Get().Curent.Scene);
             Assert.Equal("已支付￥299", App.Text("BuyCourseSuccess/price"));
             App.Click("BuyCourseSuccess/save");

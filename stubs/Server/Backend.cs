@@ -56,6 +56,8 @@ public class Backend
     public readonly List<string> Visitors = new List<string>();
     /// <summary>MD5s that the Resources route answers in place of the served bytes' own (null leaves the path out).</summary>
     public readonly Dictionary<string, string> Md5Answers = new Dictionary<string, string>();
+    /// <summary>The paths asked, in order.</summary>
+    public readonly List<string> Requests = new List<string>();
     /// <summary>How many about pages there are: about.jpg, about_02.jpg, ...; the next one is missing.</summary>
     public int AboutPages = 3;
     public readonly List<Dictionary<string, object>> Addresses = new List<Dictionary<string, object>>();
@@ -227,6 +229,7 @@ public class Backend
             Query = req.QueryString.AllKeys.Where(k => k != null).ToDictionary(k => k, k => req.QueryString[k]),
             Body = new StreamReader(req.InputStream, Encoding.UTF8).ReadToEnd(),
         };
+        lock (Requests) Requests.Add(r.Path);
         byte[] reply = null;
         Func<Request, object> route;
         context.Response.StatusCode = 200;
