@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's frame loop: the host example and the tests step it. Each frame: time,
 // input and native messages, Start, Update, coroutines, Invoke, tweens, LateUpdate, end-of-frame
-// coroutines, then the deferred Destroy. Exceptions from scripts are logged, as Unity does, and kept in Errors.
+// coroutines, then the deferred Destroy. Exceptions from scripts are logged, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -30,12 +30,11 @@ namespace UnityEngine
         static bool endOfFrame;
 
         /// <summary>Application.persistentDataPath: the setting UNITY_PERSISTENT_DATA_PATH, else a folder in the temp dir.</summary>
-        public static string PersistentDataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
+        internal static string PersistentDataPath = Environment.GetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH")
             ?? Path.Combine(Path.GetTempPath(), "unity-persistent");
         /// <summary>The project's Resources folder, found upward from the program.</summary>
-        public static string ResourcesPath = FindResources();
+        internal static string ResourcesPath = FindResources();
         public static bool QuitRequested;
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         static string FindResources()
         {
@@ -110,7 +109,7 @@ namespace UnityEngine
             FlushDestroy();
             roots.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); tweens.Clear();
             lock (messages) messages.Clear();
-            pressed.Clear(); Errors.Clear();
+            pressed.Clear();
             Time.time = Time.timeSinceLevelLoad = 0; Time.frameCount = 0;
             QuitRequested = false;
             if (persistentDataPath != null) PersistentDataPath = persistentDataPath;
@@ -180,9 +179,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-                Errors.Add(e);
-                Debug.LogException(e);
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
                 return false;
             }
         }
