@@ -59,14 +59,11 @@ public class ResManager : MonoBehaviour
     /// </summary>
     public static Texture2D GetScreenShort(string bundle, string name, LoadResourcesEnum type = LoadResourcesEnum.NetWeiduan)
     {
-        string path = PathTool.gPersistentDataPath + "screenshort/" + bundle;
-        if (!File.Exists(path))
+        Texture2D texture = LoadFromBundle<Texture2D>("screenshort/" + bundle, name);
+        if (null == texture)
         {
-            return Resources.Load<Texture2D>("screenshort/" + name);
+            texture = Resources.Load<Texture2D>("screenshort/" + name);
         }
-        Texture2D texture = new Texture2D(2, 2);
-        texture.name = name;
-        texture.LoadImage(File.ReadAllBytes(path));
         return texture;
     }
 

@@ -11,7 +11,10 @@ namespace UnityEngine
     {
         volatile bool done;
 
-        public WWW(string url)
+        public WWW(string url) : this(url, null) { }
+
+        /// <summary>Calls done on the download's thread once the reply is in.</summary>
+        internal WWW(string url, Action<WWW> done)
         {
             this.url = url;
             new Thread(() =>
@@ -24,7 +27,8 @@ namespace UnityEngine
                 {
                     error = e.Message;
                 }
-                done = true;
+                this.done = true;
+                if (done != null) done(this);
             }) { IsBackground = true }.Start();
         }
 
@@ -60,13 +64,11 @@ namespace UnityEngine.Networking
         public AsyncOperation Send()
         {
             var op = new AsyncOperation();
-            var www = new WWW(url);
-            new Thread(() =>
+            new WWW(url, www =>
             {
-                while (!www.isDone) Thread.Sleep(1);
                 downloadHandler.data = www.bytes;
                 op.isDone = true;
-            }) { IsBackground = true }.Start();
+            });
             return op;
         }
     }
