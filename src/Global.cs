@@ -888,22 +888,23 @@ public class Global : MonoBehaviour
                 Debug.Log(older + "     " + newer);
                 bool need_update = false;
 
-                // Version parts are compared from the last part backwards over the shorter length,
-                // and any part where the server's number is larger sets need_update. Parts that
-                // fail to parse are skipped. For example, local "1.2.9" and server "1.3.0" compare
-                // 9 vs 0, then 2 vs 3, and 3 > 2 triggers the update.
+                // Version parts are compared from the first part over the shorter length, and the
+                // first part that differs decides: need_update when the server's number is larger.
+                // Parts that fail to parse are skipped. For example, local "1.2.9" and server
+                // "1.3.0" compare 1 vs 1, then 2 vs 3, and 3 > 2 triggers the update.
                 for (int i = 0; i < length; i++)
                 {
                     int x, y;
 
-                    if (!int.TryParse(a[a.Length - 1 - i], out x))
+                    if (!int.TryParse(a[i], out x))
                         continue;
-                    if (!int.TryParse(b[b.Length - 1 - i], out y))
+                    if (!int.TryParse(b[i], out y))
                         continue;
 
-                    if (y > x)
+                    if (y != x)
                     {
-                        need_update = true;
+                        need_update = y > x;
+                        break;
                     }
                 }
 

@@ -46,6 +46,9 @@ public class PopPayMent : PopBase
 
     public override void Close()
     {
+        CameraAlbumController.instance.WeChatPayCallback -= CallbackiOS_Pay;
+        CameraAlbumController.instance.ApiPayiOSCallback -= CallbackiOS_ApiPay;
+        Global.instance.AndroidPayCallback -= CallbackAndroid_Pay;
         Destroy(gameObject);
     }
     public void Flush(int? _CurriculumPackageId, string title, double price,int? buyNum)

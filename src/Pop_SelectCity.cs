@@ -265,12 +265,12 @@ public class PopSelectyCity : PopBase {
             case Location.City:
                 Dictionary<string, string> provinceDic = DBUtil.SelectDBProvinceData();
                 Flush(Location.Province, provinceDic);
-                m_CityTxt.text = "选择地区: " + curLocation.provinceName;
+                m_CityTxt.text = "选择地区：" + curLocation.provinceName;
                 break;
             case Location.Country:
                 Dictionary<string, string> cityDic = DBUtil.SelectDBCityData(curLocation.provinceId.ToString());
                 Flush(Location.City, cityDic);
-                m_CityTxt.text = "选择地区: " + curLocation.provinceName + curLocation.cityName;
+                m_CityTxt.text = "选择地区：" + curLocation.provinceName + curLocation.cityName;
                 break;
             default:
                 m_BackBtn.gameObject.SetActive(true);

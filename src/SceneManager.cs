@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// Opens the scenes (prefabs Resources/scene/&lt;SceneBaseEnum&gt;) and the games under Global.mCanvasScene.
-/// Each kind keeps its latest instance; the ones not shown stay hidden.
+/// The scene left is destroyed, so its instance no longer counts; a game opens over the hall, which its
+/// screenshot pop-up hides and shows again.
 /// </summary>
 public class SceneManager : MonoBehaviour
 {
@@ -27,14 +28,14 @@ public class SceneManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Hides the current scene and opens a fresh instance of e (an older one of that kind is destroyed),
+    /// Destroys the current scene and opens a fresh instance of e (an older one of that kind is destroyed),
     /// then hands args to its Init.
     /// </summary>
     public void OpenScene(SceneBaseEnum e, params object[] args)
     {
         if (null != Curent)
         {
-            Curent.gameObject.SetActive(false);
+            Destroy(Curent.gameObject);
         }
         DestroyScene(e);
 

@@ -57,6 +57,13 @@ public class SendGoodsAddressCtrl : SceneBase
         goodsPayItem.gameObject.SetActive(true);
     }
 
+    void OnDestroy()
+    {
+        CameraAlbumController.instance.WeChatPayCallback -= CallbackiOS_Pay;
+        CameraAlbumController.instance.ApiPayiOSCallback -= CallbackiOS_ApiPay;
+        Global.instance.AndroidPayCallback -= CallbackAndroid_Pay;
+    }
+
     /// <summary>
     /// 场景初始化
     /// </summary>

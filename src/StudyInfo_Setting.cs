@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -15,6 +16,7 @@ public class StudyInfo_Setting : MonoBehaviour
 
     public void Show()
     {
+        StudyInfoCtl.instance.ShowEmpty(false);
         StudentInfo info = StudentInfo.Get();
         mBackgroundMusic.isOn = info.backgroundMusic == 1;
         mGuidePage.isOn = info.guidePage == 1;
@@ -46,6 +48,15 @@ public class StudyInfo_Setting : MonoBehaviour
         {
             TipServer.Create().SetMsg("设置保存失败");
         }
+    }
+
+    /// <summary>
+    /// Opens the pop-up of the button: About, CancelAccount or TeacherQrCode.
+    /// </summary>
+    public void ClkPop(string pop)
+    {
+        SoundManager.instance.PlayShort("button_down");
+        PopUIManager.Open((PopEnum)Enum.Parse(typeof(PopEnum), pop));
     }
 
     static void SetIndex(Toggle[] toggles, int value)

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : System.IDisposable
+    public class AndroidJavaObject
     {
         /// <summary>Every call made: class name, method, arguments.</summary>
         public static readonly List<object[]> Calls = new List<object[]>();
@@ -17,7 +17,6 @@ namespace UnityEngine
         public void Call(string methodName, params object[] args) { Record(methodName, args); }
         public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
         public T GetStatic<T>(string fieldName) { return (T)(object)new AndroidJavaObject(className + "." + fieldName); }
-        public void Dispose() { }
 
         void Record(string methodName, object[] args)
         {

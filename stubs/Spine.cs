@@ -1,6 +1,6 @@
 // Stand-in for the Spine runtime (Spine, Spine.Unity): a renderer, so it draws nothing. A SkeletonGraphic holds
 // the bones that it was given (member "bones" in a prefab: "name x y rotation scaleX scaleY;..."), and its
-// AnimationState records the animation set and its time scale.
+// AnimationState keeps its time scale.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -28,20 +28,10 @@ namespace Spine
         public Bone FindBone(string boneName) { return Bones.FirstOrDefault(b => b.Data.Name == boneName); }
     }
 
-    public class TrackEntry
-    {
-        public string Animation { get; internal set; }
-    }
-
     public class AnimationState
     {
         public float TimeScale { get; set; } = 1;
-        public Dictionary<int, TrackEntry> Tracks { get; } = new Dictionary<int, TrackEntry>();
-
-        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
-        {
-            return Tracks[trackIndex] = new TrackEntry { Animation = animationName };
-        }
+        public void SetAnimation(int trackIndex, string animationName, bool loop) { }
     }
 }
 

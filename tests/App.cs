@@ -57,13 +57,13 @@ public class App : IDisposable
         Player.Reset();
     }
 
-    /// <summary>Runs frames until the condition holds (false after ten seconds).</summary>
-    public static bool Until(Func<bool> done)
+    /// <summary>Runs frames until the condition holds (false after the given seconds).</summary>
+    public static bool Until(Func<bool> done, double seconds = 10)
     {
         var clock = System.Diagnostics.Stopwatch.StartNew();
         while (!done())
         {
-            if (clock.Elapsed.TotalSeconds > 10) return false;
+            if (clock.Elapsed.TotalSeconds > seconds) return false;
             Player.Run(1f / 60);
         }
         return true;

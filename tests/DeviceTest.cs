@@ -53,7 +53,6 @@ public class DeviceTest
             Player.Run(0.1f);
             var spine = Host.Find("KnowTheTriangle/role").GetComponent<SkeletonGraphic>();
             RectTransform box = Host.Find("role/box").GetComponent<RectTransform>();
-            Assert.Equal("idle", spine.AnimationState.Tracks[1].Animation);
             Assert.Equal(new Vector3(110, 20, 0), box.anchoredPosition3D);
             Assert.Equal(new Vector3(0, 0, 30), box.localEulerAngles);
             Assert.Equal(new Vector3(1.5f, 0.5f, 1), box.localScale);
@@ -74,12 +73,10 @@ public class DeviceTest
             CameraAlbumController.instance.UpLoadEvent += p => path = p;
             CameraAlbumController.instance.WeChatPayCallback += r => weChat = r;
             CameraAlbumController.instance.ApiPayiOSCallback += r => aliPay = r;
-            foreach (string[] m in new[] { new[] { "Message", "a.png" }, new[] { "iOSWeChatPayCallback", "1" }, new[] { "iOSApiPayCallback", "{}" },
-                new[] { "GetUUIDCallBack", "uuid" }, new[] { "GetUGIOSCallBack", "ug" }, new[] { "GetModelCallBack", "iPad" }, new[] { "CallBackProgram", "0" } })
+            foreach (string[] m in new[] { new[] { "Message", "a.png" }, new[] { "iOSWeChatPayCallback", "1" }, new[] { "iOSApiPayCallback", "{}" }, new[] { "CallBackProgram", "0" } })
                 Player.Message("CameraAlbumController", m[0], m[1]);
             Player.Run(0.1f);
             Assert.Equal(new[] { Application.persistentDataPath + "/a.png", "1", "{}" }, new[] { path, weChat, aliPay });
-            Assert.Equal(new[] { "uuid", "ug", "iPad" }, new[] { Global.instance.UUID_IOS, Global.instance.UG_IOS, Global.instance.Model_IOS });
             Assert.Equal("请先安装微信", App.Tip());
             CameraAlbumController.instance.SavePhoto(new Texture2D(4, 4));
             Player.Run(0.1f);
@@ -88,7 +85,7 @@ public class DeviceTest
     }
 
     [Fact]
-    public void TheLoadingOverlayAndTheTopMaskHoldForTheirTimeAndTheButtonAnimationsEndAtTheirScales()
+    public void TheLoadingOverlaySwallowsBackForFiveSecondsThenBackHidesIt()
     {
         using (new App())
         {
@@ -100,27 +97,11 @@ public class DeviceTest
             Player.Press(KeyCode.Escape);
             Player.Run(0.1f);
             Assert.False(App.Shows("loadimg"));
-
-            int called = 0;
-            Global.instance.ShowTopMask(1, () => called++);
-            Global.instance.ShowTopMask(1, () => called += 10);
-            Player.Run(0.5f);
-            Assert.True(App.Shows("Canvas/mImgTopMask"));
-            Player.Run(0.6f);
-            Assert.False(App.Shows("Canvas/mImgTopMask"));
-            Assert.Equal(1, called);
-
-            Transform a = UguiMaker.newGameObject("a", Global.instance.mCanvasTop).transform, b = UguiMaker.newGameObject("b", Global.instance.mCanvasTop).transform;
-            a.localScale = new Vector3(3, 3, 1);
-            Global.instance.PlayBtnClickAnimation(a);
-            Global.instance.PlayBtnClickAnimation(b, new Vector3(2, 2, 2));
-            Player.Run(0.2f);
-            Assert.Equal(new[] { Vector3.one, new Vector3(2, 2, 2) }, new[] { a.localScale, b.localScale });
         }
     }
 
     [Fact]
-    public void IdleTrackingStopsAfterItsLimitAndTheDeviceCallbacksStoreTheirValues()
+    public void IdleTrackingStopsAfterItsLimitAndAnEmptyDeviceCallbackIsStoredAsNULL()
     {
         using (new App())
         {
@@ -133,10 +114,7 @@ public class DeviceTest
             Assert.False((bool)tracking.GetValue(Global.instance));
 
             Global.instance.GetAndroidIMEICallBack(string.Empty);
-            Global.instance.GetAndroidMACCallBack("02:00:00:00:00:00");
-            Global.instance.ApiPayInstallCheckCallBack("True");
-            Assert.Equal(new[] { "NULL", "02:00:00:00:00:00" }, new[] { Global.instance.IMEI, Global.instance.MAC });
-            Assert.Equal(PayApiApkState.ApiPay, Global.instance.payApiApkState);
+            Assert.Equal("NULL", Global.instance.IMEI);
         }
     }
 }

@@ -8,15 +8,19 @@ public class GameShotTest
 {
     static string Local(string path) { return PathTool.gPersistentDataPath + path; }
 
-    /// <summary>Opens the game's screenshot as the hall does and waits for its next button.</summary>
+    /// <summary>The game's download mark in the hall, hidden or not.</summary>
+    static bool Marked() { return TwoPackCtl.instance.transform.Find("KnowTheTriangle/download").gameObject.activeSelf; }
+
+    /// <summary>Clicks the game, free for a signed-in child, in the hall and waits for its screenshot's next button.</summary>
     static void OpenGameShot()
     {
-        ((PopGameShotCtl)PopUIManager.Open(PopEnum.GameShot)).Flush(SceneEnum.KnowTheTriangle);
+        Assert.True(App.Until(() => StudentInfo.Get().mGameBuyState.Count > 0));
+        App.Click("Twopack/KnowTheTriangle");
         Assert.True(App.Until(() => App.Shows("GameShot/mNext")));
     }
 
     [Fact]
-    public void GameShotBringsTheBundlesUpToDateShowsTheShotAndNextOpensTheGame()
+    public void GameShotBringsTheBundlesUpToDateHidesTheHallsMarkShowsTheShotAndNextOpensTheGame()
     {
         using (new App(phone: "13500000001"))
         {
@@ -24,8 +28,10 @@ public class GameShotTest
             File.WriteAllText(Local("sprite/knowthetriangle"), "changed");
             File.WriteAllText(Local("prefab/knowthetriangle.manifest"), "not listed");
             App.Backend.Md5Answers["prefab/knowthetriangle.manifest"] = null;
+            Assert.True(Marked());
             OpenGameShot();
             Assert.False(App.Shows("Twopack"));
+            Assert.False(Marked());
             Assert.Equal("KnowTheTriangle", Host.Find("GameShot/mBg").GetComponent<RawImage>().texture.name);
             Assert.True(File.Exists(Local("screenshort/knowthetriangle")));
             Assert.Equal(new WebClient().DownloadData("http://api.example/res/" + Application.version + "/sprite/knowthetriangle"), File.ReadAllBytes(Local("sprite/knowthetriangle")));
@@ -39,7 +45,7 @@ public class GameShotTest
     }
 
     [Fact]
-    public void ADownloadWithTheWrongMd5IsTippedAndDeletedAndCloseReturnsToTheHall()
+    public void ADownloadWithTheWrongMd5IsTippedAndDeletedAndCloseReturnsToTheHallStillMarked()
     {
         using (new App(phone: "13500000002"))
         {
@@ -53,16 +59,16 @@ public class GameShotTest
             Assert.True(File.Exists(Local("sound/knowthetriangle.manifest")));
             App.Click("GameShot/mClose");
             Assert.False(PopUIManager.IsShow(PopEnum.GameShot));
-            Assert.True(App.Shows("Twopack"));
+            Assert.True(App.Shows("Twopack/KnowTheTriangle/download"));
         }
     }
 
     [Fact]
-    public void TestSystemShotBringsItsBundlesAndNextOpensTheTestWithItsClassAndLevel()
+    public void TheHallsTestSystemShotBringsItsBundlesAndNextOpensTheTestWithItsClassAndLevel()
     {
         using (new App(phone: "13500000003"))
         {
-            ((PopTestSystemShot)PopUIManager.Open(PopEnum.TrainShot)).Flush(TestSystemEnum.Class1_Level1);
+            App.Click("Twopack/test");
             Assert.True(App.Until(() => App.Shows("TrainShot/mNext")));
             Assert.True(File.Exists(Local("screenshort/1_1")));
             Assert.True(File.Exists(Local("prefab/testsystem_1_1")));

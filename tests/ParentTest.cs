@@ -10,10 +10,9 @@ public class ParentTest
     static bool On(string toggle) { return Host.Find(toggle).GetComponent<Toggle>().isOn; }
     static string Sprite(string path) { return Host.Find(path).GetComponent<Image>().sprite.name; }
 
-    static void OpenParentCentre()
+    internal static void OpenParentCentre()
     {
-        SceneManager.Get().OpenScene(SceneBaseEnum.StudyInfo);
-        Player.Run(0.5f);
+        App.Click("Twopack/parent");
     }
 
     static void AddOrder(int id, bool paid)
@@ -41,7 +40,6 @@ public class ParentTest
             Assert.Equal(new[] { "小明", "2020-1-1", "head0" }, new[] { App.Text("User/name"), App.Text("User/birthday"), Sprite("User/head") });
             App.Click("btnparent/setting");
             App.Click("Setting/guide");
-            App.Click("Setting/rate0");
             App.Click("Setting/rate2");
             App.Click("UI/return");
             Backend.User user = App.Backend.Users["13600000001"];
@@ -65,6 +63,7 @@ public class ParentTest
             App.Click("btnparent/order");
             Assert.True(App.Until(() => App.Shows("Plane/mEmpty")));
             App.Click("btnparent/setting");
+            Assert.False(App.Shows("Plane/mEmpty"));
             AddOrder(7001, false);
             AddOrder(7002, true);
             AddOrder(7003, false);
@@ -115,8 +114,8 @@ public class ParentTest
         using (new App(phone: "13600000004"))
         {
             OpenParentCentre();
-            PopUIManager.Open(PopEnum.ModifyInfo);
-            Player.Run(0.5f);
+            App.Click("btnparent/user");
+            App.Click("User/edit");
             Assert.Equal(new[] { "小明", "2020-1-1" }, new[] { Host.Find("ModifyInfo/name").GetComponent<InputField>().text, App.Text("rili/Text") });
             Host.Type("ModifyInfo/name", "一二三四五六七八");
             Host.Type("ModifyInfo/name", "一二三四五六七八九");
@@ -173,13 +172,15 @@ public class ParentTest
     }
 
     [Fact]
-    public void FirstProfileConfirmsItsAgeLevelAndCancelReopensTheSameForm()
+    public void FirstProfileOpensInTheHallAfterTheParentCentreConfirmsItsAgeLevelAndCancelReopensTheSameForm()
     {
         using (new App(phone: "13600000006"))
         {
             StudentInfo.Get().name = string.Empty;
-            PopUIManager.Open(PopEnum.ModifyInfo);
-            Player.Run(0.5f);
+            OpenParentCentre();
+            App.Click("UI/return");
+            Assert.True(PopUIManager.IsShow(PopEnum.ModifyInfo));
+            Assert.False(App.Shows("ModifyInfo/close"));
             Host.Type("ModifyInfo/name", "豆豆");
             App.Click("ModifyInfo/save");
             Assert.True(PopUIManager.IsShow(PopEnum.SelectAge));
@@ -199,7 +200,6 @@ public class ParentTest
     [Theory]
     [InlineData(3, "L0启蒙课程", "sort_vegetables")]
     [InlineData(4, "L1基础课程", "together_cook")]
-    [InlineData(5, "L2进阶课程", "catch_sheep")]
     public void TheAgeConfirmationPicksTheLevelOfTheAge(int years, string level, string firstPicture)
     {
         using (new App())

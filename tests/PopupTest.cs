@@ -9,11 +9,12 @@ public class PopupTest
     static object[] LastCall() { return AndroidJavaObject.Calls.Last(); }
 
     [Fact]
-    public void AboutLoadsItsPagesUntilTheFirstMissShowsTheVersionAndBackClosesIt()
+    public void AboutFromTheParentCentreLoadsItsPagesUntilTheFirstMissShowsTheVersionAndBackClosesIt()
     {
-        using (new App())
+        using (new App(phone: "13500000005"))
         {
-            PopUIManager.Open(PopEnum.About);
+            ParentTest.OpenParentCentre();
+            App.Click("Setting/about");
             Assert.True(App.Until(() => App.Shows("context/jpg#2")));
             Player.Run(0.5f);
             Assert.Equal(3, Host.Find("About/scroll/context").GetComponentsInChildren<RawImage>().Length);
@@ -51,17 +52,18 @@ public class PopupTest
             SceneManager.Get().OpenGame();
             ((PopTipCtl)PopUIManager.Open(PopEnum.PopTip)).SetMsg("时间到了", true);
             App.Click("PopTip/close");
-            Assert.False(App.Shows("KnowTheTriangle"));
+            Assert.False(App.Shows("CanvasScene/KnowTheTriangle"));
             Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Curent.Scene);
         }
     }
 
     [Fact]
-    public void CancelAccountCallsOnlyAfterTheAgreement()
+    public void CancelAccountFromTheParentCentreCallsOnlyAfterTheAgreement()
     {
-        using (new App())
+        using (new App(phone: "13500000006"))
         {
-            PopUIManager.Open(PopEnum.CancelAccount);
+            ParentTest.OpenParentCentre();
+            App.Click("Setting/cancel");
             App.Click("plane/call");
             Assert.Equal("请阅读了解风险，并点选确定", App.Tip());
             App.Click("plane/agree");
@@ -71,28 +73,28 @@ public class PopupTest
     }
 
     [Fact]
-    public void JoinActivityTipsWithoutWeChatAndOtherwiseOpensTheMiniProgram()
+    public void JoinActivityFromTheHallTipsWithoutWeChatAndOtherwiseOpensTheMiniProgram()
     {
-        using (new App())
+        using (new App(phone: "13500000008"))
         {
             Global.instance.WeChatInstallCheckCallBack("false");
-            PopUIManager.Open(PopEnum.JoinActivity);
+            App.Click("Twopack/activity");
             App.Click("JoinActivity/join");
             Assert.Equal("请安装微信", App.Tip());
             Global.instance.WeChatInstallCheckCallBack("TRUE");
-            PopUIManager.Open(PopEnum.JoinActivity);
+            App.Click("Twopack/activity");
             App.Click("JoinActivity/join");
             Assert.Equal("OpenWeChatSmallProgram", LastCall()[1]);
         }
     }
 
     [Fact]
-    public void TeacherQrCodeWritesThePngAndHandsItsPathOn()
+    public void TeacherQrCodeFromTheParentCentreWritesThePngAndHandsItsPathOn()
     {
-        using (new App())
+        using (new App(phone: "13500000007"))
         {
-            PopUIManager.Open(PopEnum.TeacherQrCode);
-            Player.Run(0.1f);
+            ParentTest.OpenParentCentre();
+            App.Click("Setting/teacher");
             App.Click("TeacherQrCode/save");
             string png = Path.Combine(Application.persistentDataPath, "老师二维码.png");
             Assert.True(new Texture2D(2, 2).LoadImage(File.ReadAllBytes(png)));

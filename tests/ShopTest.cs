@@ -105,10 +105,11 @@ public class ShopTest
     {
         using (new App(phone: "13700000003"))
         {
-            foreach (string buy in new[] { "PayGame/pay", "JoinActivity/buy", "ModifyInfo/right/group2/buy" })
+            foreach (string buy in new[] { "Twopack/shop", "PayGame/pay", "JoinActivity/buy", "ModifyInfo/right/group2/buy" })
             {
                 SceneManager.Get().OpenScene(SceneBaseEnum.Twopack);
-                PopUIManager.Open((PopEnum)System.Enum.Parse(typeof(PopEnum), buy.Split('/')[0]));
+                PopEnum pop;
+                if (System.Enum.TryParse(buy.Split('/')[0], out pop)) PopUIManager.Open(pop);
                 App.Click(buy);
                 Assert.True(PopUIManager.IsShow(PopEnum.LockChild));
                 LockChildTest.Press(LockChildTest.Answer().ToString());
@@ -135,6 +136,7 @@ public class ShopTest
             OpenDetail("trialClass");
             App.Click("down/paybtn");
             App.Click("PaySelectAge/age2");
+            Assert.False(Host.Find("PaySelectAge/age0").GetComponent<Toggle>().isOn);
             App.Click("PaySelectAge/confirm");
             Assert.Equal(SceneBaseEnum.SendGoodsAddress, SceneManager.Get().Curent.Scene);
             Assert.Equal(2, ShopCtl.instance.curAgeId);
@@ -143,7 +145,7 @@ public class ShopTest
     }
 
     [Fact]
-    public void AddressesAreAddedThroughTheRegionsThenDefaultedSelectedEditedAndDeleted()
+    public void AnUnfinishedRegionIsRefusedAndAddressesAreAddedThroughTheRegionsThenDefaultedSelectedEditedAndDeleted()
     {
         using (new App(phone: "13700000005"))
         {
@@ -152,13 +154,16 @@ public class ShopTest
             Assert.Equal("请填写收货人信息", App.Tip());
             App.Click("GoodsInfo/address");
             App.Click("AddressInfo/add");
-            App.Click("SelectCity/save");
-            Assert.Equal("请填写完整地址", App.Tip());
             App.Click("SelectCity/city");
             App.Click("citybutton0");
             Assert.Equal("选择地区：广东", App.Text("SelectCity/city/Text"));
             App.Click("CityPanel/back");
             Assert.Equal("广东", App.Text("contxt0"));
+            Host.Type("SelectCity/name", "张三");
+            Host.Type("SelectCity/phone", "13900001111");
+            Host.Type("SelectCity/detail", "天河路1号");
+            App.Click("SelectCity/save");
+            Assert.Equal("请填写完整地址", App.Tip());
             App.Click("SelectCity/cancel");
             AddAddress("张三", true);
             AddAddress("李四", false);
@@ -200,11 +205,18 @@ public class ShopTest
     }
 
     [Fact]
-    public void PayPlacesAnOrderUnpaidTipsAndPaidShowsTheSuccessScene()
+    public void PayPlacesAnOrderUnpaidTipsOnceAfterAFormerAddressSceneAndPaymentPopupAndPaidShowsTheSuccessScene()
     {
         using (new App(phone: "13700000007"))
         {
             OpenAddressSceneWithAnAddress();
+            App.Click("SendGoodsAddress/back");
+            Assert.True(App.Until(() => App.Shows("prefabBg/5/bg")));
+            OpenDetail("prefabBg/5");
+            App.Click("down/paybtn");
+            PopUIManager.Open(PopEnum.PayMent);
+            Player.Run(0.5f);
+            App.Click("PayMent/close");
             Global.instance.payWeChatApkState = PayWeChatApkState.NoWeCaht;
             App.Click("DownPay/paybtn");
             Assert.Equal("请安装微信", App.Tip());
@@ -214,10 +226,9 @@ public class ShopTest
             App.Click("DownPay/paybtn");
             Assert.Equal(orders + 1, App.Backend.Orders.Count);
             Assert.Equal("weichatPay", AndroidJavaObject.Calls.Single()[1]);
-            Assert.Equal("支付失败", App.Tip());
-            int asked = App.Backend.Requests.Count;
+            Assert.Single(Host.Find("CanvasTop").GetComponentsInChildren<Text>(), t => t.text == "支付失败");
             Global.instance.CallbackAndroid_Pay("true");
-            Assert.True(App.Until(() => App.Backend.Requests.Skip(asked).SkipWhile(r => r != "/api/Course/ListOfGoods").Contains("/api/FirstIteration/CommodityDetails")));
+            Player.Run(0.1f);
             Assert.Equal(SceneBaseEnum.BuyCourseSuccess, SceneManager.Get().Curent.Scene);
             Assert.Equal("已支付￥299", App.Text("BuyCourseSuccess/price"));
             App.Click("BuyCourseSuccess/save");
@@ -231,10 +242,12 @@ public class ShopTest
     }
 
     [Fact]
-    public void PaymentPopupPlacesTheOrderForTheChosenMethodAndTheAnswerClosesIt()
+    public void PaymentPopupOnTheDetailPlacesTheOrderForTheChosenMethodTheAnswerClosesItAndAPaidOneRefreshesThePackage()
     {
         using (new App(phone: "13700000008"))
         {
+            OpenShop();
+            OpenDetail("prefabBg/3");
             ((PopPayMent)PopUIManager.Open(PopEnum.PayMent)).Flush(3, "L2进阶课程", 299, 1);
             Player.Run(0.5f);
             App.Click("PayMent/wechat");
@@ -246,6 +259,11 @@ public class ShopTest
             Assert.Equal(3, App.Backend.Orders.Last()["CurriculumPackageId"]);
             Assert.Equal("支付失败", App.Tip());
             Assert.False(PopUIManager.IsShow(PopEnum.PayMent));
+            PopUIManager.Open(PopEnum.PayMent);
+            Player.Run(0.5f);
+            int asked = App.Backend.Requests.Count;
+            Global.instance.CallbackAndroid_Pay("true");
+            Assert.True(App.Until(() => App.Backend.Requests.Skip(asked).SkipWhile(r => r != "/api/Course/ListOfGoods").Contains("/api/FirstIteration/CommodityDetails")));
         }
     }
 

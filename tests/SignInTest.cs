@@ -39,11 +39,14 @@ public class SignInTest
     }
 
     [Fact]
-    public void NewerApkOnTheServerOpensTheUpdatePopupThatBackDoesNotClose()
+    public void OnlyANewerApkOnTheServerOpensTheUpdatePopupThatBackDoesNotClose()
     {
-        App.Backend.ApkVersion = "1.2.0";
+        App.Backend.ApkVersion = "1.0.9";
         try
         {
+            using (new App())
+                Assert.False(App.Until(() => PopUIManager.IsShow(PopEnum.UpdateApk), 2));
+            App.Backend.ApkVersion = "1.2.0";
             using (new App())
             {
                 Assert.True(App.Until(() => PopUIManager.IsShow(PopEnum.UpdateApk)));
@@ -84,7 +87,7 @@ public class SignInTest
     }
 
     [Fact]
-    public void NewUserSignsInThroughTheReferralStepAfterTheErrorTips()
+    public void NewUserSignsInThroughTheReferralStepAfterTheErrorTipsAndTheHallAsksTheFirstProfile()
     {
         using (new App())
         {
@@ -108,6 +111,9 @@ public class SignInTest
             App.Click("login_register/Button");
             Assert.True(App.Until(() => App.Shows("Twopack")));
             Assert.True(App.Until(() => PopUIManager.IsShow(PopEnum.CourseSelect)));
+            Assert.True(App.Until(() => PopUIManager.IsShow(PopEnum.ModifyInfo)));
+            Player.Run(0.1f);
+            Assert.False(App.Shows("ModifyInfo/close"));
             Assert.Equal("13900000001", PrefsPort.GetAutoLoginPhone());
         }
     }
@@ -136,7 +142,8 @@ public class SignInTest
             AcceptContract();
             SignIn(user.Phone);
             Assert.True(App.Until(() => App.Shows("Twopack")));
-            Assert.False(PopUIManager.IsShow(PopEnum.CourseSelect));
+            Player.Run(0.5f);
+            Assert.False(PopUIManager.IsShow(PopEnum.CourseSelect) || PopUIManager.IsShow(PopEnum.ModifyInfo));
             using (new App(app.Folder))
             {
                 Assert.True(App.Until(() => App.Shows("Twopack")));
@@ -147,7 +154,7 @@ public class SignInTest
     }
 
     [Fact]
-    public void GuestSeesTheCourseStagesUntilOneIsChosen()
+    public void GuestSeesTheCourseStagesUntilOneIsChosenAndIsAskedToBuyTheGame()
     {
         using (var app = new App())
         {
@@ -168,6 +175,8 @@ public class SignInTest
                 Assert.True(App.Until(() => App.Shows("Twopack")));
                 Player.Run(1);
                 Assert.False(PopUIManager.IsShow(PopEnum.CourseSelect));
+                App.Click("Twopack/KnowTheTriangle");
+                Assert.True(PopUIManager.IsShow(PopEnum.PayGame));
             }
         }
     }

@@ -2,8 +2,9 @@
 // http://+:PORT/ answers requests for any host by path, so the app keeps its own host names and http_proxy
 // points them at this machine. State lives in memory: users by phone, verification codes (made at random and
 // printed on the console, in place of the SMS), referral bindings. Files (bundles, screenshots, pictures) are
-// generated PNG/JPEG images; their MD5s are computed from the bytes served. Replies use the app's envelope
-// toc_default: Code 1 is success, anything else carries a Message.
+// generated PNG/JPEG images; their MD5s are computed from the bytes served. The one game, KnowTheTriangle, is free
+// for a signed-in user, and a guest (userid -1) has no game. Replies use the app's envelope toc_default: Code 1 is
+// success, anything else carries a Message.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -200,7 +201,7 @@ public class Backend
             return Ok(1);
         };
         routes["/api/UserInfo/Logout"] = r => UserById(r.UserId) != null ? Ok(1) : Fail("用户不存在");
-        routes["/api/Course/EnglishNamesOfPurchasedAndFreeGames"] = r => Ok(new[] { new Dictionary<string, object> { { "GameEnum", "KnowTheTriangle" }, { "Free", 1 } } });
+        routes["/api/Course/EnglishNamesOfPurchasedAndFreeGames"] = r => Ok(r.UserId == -1 ? new object[0] : new object[] { new Dictionary<string, object> { { "GameEnum", "KnowTheTriangle" }, { "Free", 1 } } });
     }
 
     public void Start(int port)
@@ -217,8 +218,6 @@ public class Backend
             }
         }) { IsBackground = true }.Start();
     }
-
-    public void Stop() { listener.Stop(); }
 
     void Handle(HttpListenerContext context)
     {

@@ -169,15 +169,13 @@ namespace UnityEngine.UI
 
         [SerializeField] Transition m_Transition = Transition.ColorTint;
         [SerializeField] SpriteState m_SpriteState;
-        [SerializeField] bool m_Interactable = true;
 
         public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
         public SpriteState spriteState { get { return m_SpriteState; } set { m_SpriteState = value; } }
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
         public Image image { get { return GetComponent<Image>(); } }
 
-        /// <summary>A click reaches the control when it is active, enabled, interactable and its image takes raycasts.</summary>
-        protected bool Clickable { get { return isActiveAndEnabled && m_Interactable && (image == null || image.raycastTarget); } }
+        /// <summary>A click reaches the control when it is active, enabled and its image takes raycasts.</summary>
+        protected bool Clickable { get { return isActiveAndEnabled && (image == null || image.raycastTarget); } }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -198,7 +196,10 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
 
         [SerializeField] bool m_IsOn;
+        [SerializeField] ToggleGroup m_Group;
         public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public ToggleGroup group { get { return m_Group; } set { m_Group = value; } }
 
         public bool isOn
         {
@@ -207,6 +208,7 @@ namespace UnityEngine.UI
             {
                 if (m_IsOn == value) return;
                 m_IsOn = value;
+                if (value && m_Group != null) m_Group.NotifyToggleOn(this);
                 onValueChanged.Invoke(value);
             }
         }
@@ -214,6 +216,16 @@ namespace UnityEngine.UI
         public void OnPointerClick(PointerEventData eventData)
         {
             if (Clickable) isOn = !isOn;
+        }
+    }
+
+    /// <summary>Turning one of its toggles on turns the others off; they lie under the group's parent.</summary>
+    public class ToggleGroup : MonoBehaviour
+    {
+        internal void NotifyToggleOn(Toggle toggle)
+        {
+            foreach (Toggle other in transform.parent.GetComponentsInChildren<Toggle>(true))
+                if (other != toggle && other.group == this) other.isOn = false;
         }
     }
 

@@ -37,7 +37,6 @@ namespace UnityEngine
         public byte[] bytes { get; private set; }
         public bool isDone { get { return done; } }
         public float progress { get { return done ? 1 : 0; } }
-        public string text { get { return bytes == null ? string.Empty : System.Text.Encoding.UTF8.GetString(bytes); } }
         public override bool keepWaiting { get { return !done; } }
 
         public Texture2D texture
