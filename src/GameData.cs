@@ -16,4 +16,12 @@ public class GameData
     {
         return g_data[scene];
     }
+
+    /// <summary>
+    /// The name a bundle of ab_paths is downloaded under (below PathTool.gPersistentDataPath and the server's prefix).
+    /// </summary>
+    public static string GetDownloadPath(string ab_path)
+    {
+        return ab_path.Replace("Assets/ResPrefab", "prefab").Replace("Assets/ResTexture", "texture").Replace("Assets/ResSprite", "sprite").Replace("Assets/ResSound", "sound").ToLower();
+    }
 }

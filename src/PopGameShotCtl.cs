@@ -79,7 +79,7 @@ public class PopGameShotCtl : PopBase
         download_list.Clear();
         for (int i = 0; i < gamedata.ab_paths.Count; i++)
         {
-            string url = gamedata.ab_paths[i].Replace("Assets/ResPrefab", "prefab").Replace("Assets/ResTexture", "texture").Replace("Assets/ResSprite", "sprite").Replace("Assets/ResSound", "sound").ToLower();
+            string url = GameData.GetDownloadPath(gamedata.ab_paths[i]);
             download_list.Add(url);
             download_list.Add(url + ".manifest");
         }

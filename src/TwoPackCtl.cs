@@ -58,12 +58,11 @@ public class TwoPackCtl : SceneBase
     }
 
     /// <summary>
-    /// Shows the game's download mark while any of its bundles is missing (named as PopGameShotCtl
-    /// downloads them).
+    /// Shows the game's download mark while any of its bundles is missing.
     /// </summary>
     public void ReflushDownLoad(SceneEnum scene)
     {
-        bool loaded = GameData.GetData(scene).ab_paths.TrueForAll(ab => File.Exists(PathTool.gPersistentDataPath + ab.Replace("Assets/ResPrefab", "prefab").Replace("Assets/ResTexture", "texture").Replace("Assets/ResSprite", "sprite").Replace("Assets/ResSound", "sound").ToLower()));
+        bool loaded = GameData.GetData(scene).ab_paths.TrueForAll(ab => File.Exists(PathTool.gPersistentDataPath + GameData.GetDownloadPath(ab)));
         transform.Find(scene + "/download").gameObject.SetActive(!loaded);
     }
 
