@@ -74,7 +74,7 @@ public class StudyInfo_Order : MonoBehaviour {
     }
 
     /// <summary>
-    /// Only item objects are destroyed; the link pictures stay as children.
+    /// Destroys the item objects and the link pictures placed between them.
     /// </summary>
     public void DestroyItems()
     {
@@ -86,6 +86,13 @@ public class StudyInfo_Order : MonoBehaviour {
             }
         }
         mItems.Clear();
+        for (int i = transform.childCount - 1; i >= 0; i--)
+        {
+            if ("link" == transform.GetChild(i).name)
+            {
+                Destroy(transform.GetChild(i).gameObject);
+            }
+        }
     }
 
 }

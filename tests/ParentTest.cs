@@ -84,6 +84,10 @@ public class ParentTest
             Assert.DoesNotContain(App.Backend.Orders, o => o["Id"].Equals(7001));
             Assert.True(App.Until(() => App.Shows("Order/item1") && !App.Shows("Order/item2")));
             Assert.Equal("NO7002", App.Text("item0/up/createtime").Split('：')[1]);
+            App.Click("item1/down/cancel");
+            App.Click("YesNo/Yes");
+            Assert.True(App.Until(() => App.Shows("Order/item0") && !App.Shows("Order/item1")));
+            Assert.Equal(0, Host.Find("Order").GetComponentsInChildren<Image>().Count(i => i.name == "link"));
         }
     }
 
