@@ -265,6 +265,7 @@ public class CameraAlbumController : MonoBehaviour
         texture1.Apply();
         yield return 0;
         byte[] bytes = texture1.EncodeToPNG();
+        Destroy(texture1);
         System.IO.File.WriteAllBytes(sspath, bytes);
         Debug.Log("微信分享path:" + sspath);
         weChatShare(sspath);

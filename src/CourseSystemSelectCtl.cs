@@ -95,9 +95,9 @@ public class CourseSystemSelectCtl : PopBase {
         if (TwoPackCtl.instance)
         {
             TwoPackCtl.instance.ReflushAge(selectIndex,false);
+            TwoPackCtl.instance.FlushStation(selectIndex);
         }
 
-        TwoPackCtl.instance.FlushStation(selectIndex);
         if (StudentInfo.Get().exchange)
         {
             PopUIManager.Open(PopEnum.ActivityConvert);
@@ -117,12 +117,12 @@ public class CourseSystemSelectCtl : PopBase {
         if (TwoPackCtl.instance)
         {
             TwoPackCtl.instance.ReflushAge(0,false);
+            TwoPackCtl.instance.FlushStation(0);
         }
         if (ThreePackCtl.instance)
         {
             ThreePackCtl.instance.FlushItem(0);
         }
-        TwoPackCtl.instance.FlushStation(0);
         if (StudentInfo.Get().exchange)
         {
             PopUIManager.Open(PopEnum.ActivityConvert);

@@ -34,12 +34,12 @@ public class LoginCtl : SceneBase
     }
 
     /// <summary>
-    /// Clears the static slot unconditionally, so if an older instance is destroyed after a newer
-    /// one registered, the newer one's reference is cleared too.
+    /// Clears the static slot only when it still holds this instance, so an older instance destroyed
+    /// after a newer one registered leaves the newer one's reference.
     /// </summary>
     private void OnDestroy()
     {
-        if (instance != null)
+        if (instance == this)
         {
             instance = null;
         }
@@ -266,7 +266,7 @@ public class LoginCtl : SceneBase
                                             }
                                             else
                                             {
-                                                TipServer.Create().SetMsg(tocrefferal.Message);
+                                                TipServer.Create().SetMsg(null == tocrefferal ? "网络请求失败" : tocrefferal.Message);
                                                 mMask.gameObject.SetActive(false);
                                             }
                                         }
@@ -299,7 +299,7 @@ public class LoginCtl : SceneBase
                 }
                 else
                 {
-                    TipServer.Create().SetMsg(toc.Message);
+                    TipServer.Create().SetMsg(null == toc ? "网络请求失败" : toc.Message);
                     mMask.gameObject.SetActive(false);
                 }
 
@@ -525,16 +525,16 @@ public class LoginCtl : SceneBase
     }
 
     /// <summary>
-    /// Before checking toc.Code, makes a blocking phone lookup to set the button text: codes 1 or 5
-    /// mean an existing account, so it reads "login".
+    /// Before checking toc.Code, makes a blocking phone lookup (when the reply carries data) to set the
+    /// button text: codes 1 or 5 mean an existing account, so it reads "login".
     /// </summary>
     void Callback_VerifyCode(string data)
     {
         Debug.LogError("Callback_VerifyCode()");
         toc_default<string> toc = JsonManager.Json2Object<toc_default<string>>(data);
-        toc_verifycode verify = JsonManager.Json2Object<toc_verifycode>(toc.Data);
+        toc_verifycode verify = null == toc.Data ? null : JsonManager.Json2Object<toc_verifycode>(toc.Data);
         bool isRegistered = false;
-        toc_default<toc_login> tocPhone = ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(verify.Phone).AddMachineld());
+        toc_default<toc_login> tocPhone = null == verify ? null : ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(verify.Phone).AddMachineld());
         if (tocPhone != null)
         {
             if (tocPhone.Code == 1 || tocPhone.Code == 5)

@@ -61,11 +61,12 @@ public class PopAboutCtl : PopBase
             else
             {
                 RawImage raw = UguiMaker.newGameObject<RawImage>("jpg", contex);
+                Texture2D texture = www.texture;
                 raw.rectTransform.pivot = new Vector2(0.5f, 1);
                 raw.rectTransform.anchorMax = new Vector2(0.5f, 1);
                 raw.rectTransform.anchorMin = new Vector2(0.5f, 1);
-                raw.rectTransform.sizeDelta = new Vector2(Common.gWidth, 1f * Common.gWidth * www.texture.height / www.texture.width);
-                raw.texture = www.texture;
+                raw.rectTransform.sizeDelta = new Vector2(Common.gWidth, 1f * Common.gWidth * texture.height / texture.width);
+                raw.texture = texture;
                 raw.texture.wrapMode = TextureWrapMode.Clamp;
                 jpgs.Add(raw);
                 if (jpgIndex == 1)

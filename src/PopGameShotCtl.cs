@@ -86,8 +86,9 @@ public class PopGameShotCtl : PopBase
 
         var DataMap = tos_default.New().AddSystem("android").AddVersion(Application.version);
         toc_default<toc_data_md5[]> toc_d = ServerManager.Instance.PostObject<toc_data_md5[]>(ServerUrl.PostGetResources, DataMap, download_list);
-        for (int i = 0; i < toc_d.Data.Length; i++)
-            find_md5_dic.Add(toc_d.Data[i].FilePath, toc_d.Data[i].Md5Code);
+        if (null != toc_d && toc_d.Code == 1)
+            for (int i = 0; i < toc_d.Data.Length; i++)
+                find_md5_dic.Add(toc_d.Data[i].FilePath, toc_d.Data[i].Md5Code);
        
         for (int i = download_list.Count - 1; i >= 0; i--)
         {

@@ -100,12 +100,12 @@ public class PopModifyInfoAgeSelect : MonoBehaviour
             day = DateTime.DaysInMonth(year, month);
         }
 
-        // Any date on or after today in year, month and day is set to today.
+        // Any date on or after today is set to today.
         if (year >= DateTime.Now.Year)
         {
             if (month >= DateTime.Now.Month)
             {
-                if (day >= DateTime.Now.Day)
+                if (month > DateTime.Now.Month || day >= DateTime.Now.Day)
                 {
                     year = DateTime.Now.Year;
                     month = DateTime.Now.Month;
@@ -130,7 +130,7 @@ public class PopModifyInfoAgeSelect : MonoBehaviour
                 break;
             case "m":
                 // Stepping down wraps the month from 1 to 12 and the day from 1 to the month's
-                // last day; stepping up stops at the limit and does not wrap.
+                // last day, no later than today; stepping up stops at the limit and does not wrap.
                 if (--month < 1)
                 {
                     month = 12;
@@ -144,10 +144,15 @@ public class PopModifyInfoAgeSelect : MonoBehaviour
                 }
                 break;
         }
-        // Down steps are not limited by today, so only the days-in-month clamp is applied.
+        // The day is clamped to the month, and a wrap past today is set to today.
         if (day > DateTime.DaysInMonth(year, month))
         {
             day = DateTime.DaysInMonth(year, month);
+        }
+        if (new DateTime(year, month, day) > DateTime.Now)
+        {
+            month = DateTime.Now.Month;
+            day = DateTime.Now.Day;
         }
         Flush();
     }

@@ -104,9 +104,9 @@ public class PopModifyInfoCtl : PopBase
                     intt2++;
                 }
             }
-            // The last text that is exactly 16 units long is remembered so the text can go back to
-            // it when input runs over.
-            if (intt1 * 2 + intt2 == 16)
+            // The last text within 16 units is remembered so the text can go back to it when input
+            // runs over.
+            if (intt1 * 2 + intt2 <= 16)
             {
                 childName = name;
             }

@@ -37,9 +37,9 @@ public class PopSelectAgeCtl : PopBase {
         int age = (int)ts.TotalDays / 365;//年龄
         Debug.LogError("days = " + ts.TotalDays + "    age:" + age);
 
-        // Levels: 0-3 is L0, 4 is L1, 5 and up is L2. A birthday in the future gives a negative
-        // age, falls through to the log, and leaves sprites empty.
-        if (age >= 0 && age < 4) {
+        // Levels: up to 3 is L0 (a birthday in the future too), 4 is L1, 5 and up is L2, as
+        // ClkConfirm reads them.
+        if (age < 4) {
             txt = "L0启蒙课程";
             sprites.Add(ResManager.GetSprite("onepack_sprite", "sort_vegetables"));
             sprites.Add(ResManager.GetSprite("onepack_sprite", "vegetables_number"));
@@ -60,8 +60,7 @@ public class PopSelectAgeCtl : PopBase {
         }
 
         gameObject.transform.Find("Cont/Text").GetComponent<Text>().text = $"<color=#FFFDFDFF>您宝宝生日为</color><color=#FFD800FF>{curbirth}</color>，即将为您开放<color=#FFD800FF>{txt}</color>的课程，请确定是否正确？";
-        // Needs one sprite per layout child; with an empty list (future birthday) or fewer than
-        // three sprites, sprites[i] throws.
+        // Needs one sprite per layout child; every level adds three.
         for (int i = 0; i < layout.childCount; i++) {
             Image img = layout.GetChild(i).transform.GetChild(0).transform.GetComponent<Image>();
             img.sprite = sprites[i];

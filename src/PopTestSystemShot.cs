@@ -27,10 +27,10 @@ public class PopTestSystemShot : PopBase
 
         // 获取最新的资源网址
         var url_postfix = ServerManager.Instance.Get<string>(ServerUrl.GetUrlPrefix, tos_default.New().AddSystem("android"));
-        if (url_postfix.Code != 1)
+        if (null == url_postfix || url_postfix.Code != 1)
         {
-            TipServer.Create().SetMsg(url_postfix.Message);
-            PopUIManager.Close(PopEnum.GameShot);
+            TipServer.Create().SetMsg(null == url_postfix ? "网络请求失败" : url_postfix.Message);
+            PopUIManager.Close(PopEnum.TrainShot);
             yield break;
         }
 
@@ -99,7 +99,7 @@ public class PopTestSystemShot : PopBase
             }
             {
                 var temp_obj = ServerManager.Instance.PostObject<toc_data_md5[]>(ServerUrl.PostGetResources, tos_default.New().AddSystem("android").AddVersion(Application.version), download_list);
-                if (Global.Get().mUpdateABFromServer)
+                if (Global.Get().mUpdateABFromServer && null != temp_obj && temp_obj.Code == 1)
                 {
                     for (int i = 0; i < temp_obj.Data.Length; i++)
                     {

@@ -23,6 +23,8 @@ public class PopTipCtl : PopBase
     public void SetMsg(string text, bool _tipTimOut = false)
     {
         isTimOut = _tipTimOut;
+        m_text = text;
+        transform.Find("Text").GetComponent<Text>().text = text;
     }
 
     public void ClkOK()

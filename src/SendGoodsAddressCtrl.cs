@@ -102,7 +102,6 @@ public class SendGoodsAddressCtrl : SceneBase
         else
         {
             Debug.Log("无赠品信息");
-            return;
         }
         Debug.Log("设置订单详情");
         toc_default<List<tos_address>> res = ServerManager.Instance.Get<List<tos_address>>(ServerUrl.GetGoodsAddress, tos_default.New().AddUserId());

@@ -248,7 +248,7 @@ public class ShopCtl : SceneBase
         else
         {
             Debug.Log("无赠品信息");
-            return;
+            freegiftList.Clear();
         }
         mGoodsRoot.transform.Find("down/priceTxt").GetComponent<Text>().text = "￥" + goods.Price.ToString("F");
         Button btnPay = mGoodsRoot.transform.Find("down/paybtn").GetComponent<Button>();

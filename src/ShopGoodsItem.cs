@@ -19,8 +19,8 @@ public class ShopGoodsItem : MonoBehaviour
         m_TitleTxt.text = title;
         Index = index;
 
-        // Each call adds another listener without removing old ones, so calling SetContent twice
-        // fires OnGoodsEvent twice per click.
+        // The listeners of an earlier call are removed first, so a click fires OnGoodsEvent once.
+        gameObject.GetComponent<Button>().onClick.RemoveAllListeners();
         gameObject.GetComponent<Button>().onClick.AddListener(() =>
         {
             if (OnGoodsEvent != null)

@@ -130,8 +130,8 @@ public class ShopItem : MonoBehaviour
             transform.GetChild(k).gameObject.SetActive(false);
         }
        
-        // With an empty URL this loop never ends and the card stays hidden.
-        while (mData == null || string.IsNullOrEmpty(imgUrl))
+        // An empty URL is waited for once, then fails as a picture that cannot be loaded.
+        if (mData == null || string.IsNullOrEmpty(imgUrl))
         {
             Debug.Log("IconUrl\n" + mData.IconUrl);
             yield return new WaitForSeconds(0.1f);

@@ -99,10 +99,11 @@ public class StudyInfo_Order_Item : MonoBehaviour
     {
         if (TipServer.NetAvailable())
         {
-            // Paid orders only log here.
+            // Paid orders are deleted, after the question.
             if (data.IsPayment)
             {
                 Debug.LogError("点击取消支付");
+                ClkCancelOrder();
             }
             else
             {

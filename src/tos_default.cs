@@ -320,9 +320,9 @@ public class DBUtil
     public static void UpdateDBMedal(int _medalno, int _state, int userid)
     {
         // The first array alternates column name and value. The second array is the column-value
-        // condition.
+        // condition: the user's row of this medal.
         DBManager.dbInstance.UpdataData("medalinfo", new string[] { "medalno", _medalno.ToString(), "state", _state.ToString() },
-            new string[] { "userid",userid.ToString() });
+            new string[] { "userid",userid.ToString(), "medalno", _medalno.ToString() });
     }
 
     public static void UpdateDBUserInfo(string _name, bool _newuser, bool _exchange, int userId)
@@ -346,7 +346,7 @@ public class DBUtil
     public static void UpdateDBCourseInfo(string gamaename, int state, int userid)
     {
         DBManager.dbInstance.UpdataData ("courseinfo", new string[] {"gameenum", gamaename,"state",state.ToString()},
-            new string[] {"userid",userid.ToString ()});
+            new string[] {"userid",userid.ToString (), "gameenum", gamaename});
 	}
 
 	//获取服务器上省份数据

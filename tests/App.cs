@@ -32,6 +32,7 @@ public class App : IDisposable
         Folder = folder ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
         Player.Reset(Folder);
         Backend.Md5Answers.Clear();
+        Backend.Failing.Clear();
         Backend.AboutPages = 3;
         if (phone != null)
         {

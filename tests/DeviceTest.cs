@@ -7,14 +7,18 @@ using Xunit;
 
 public class DeviceTest
 {
-    /// <summary>The columns of user 9001's row, joined by '|'.</summary>
+    /// <summary>The columns of user 9001's rows, joined by '|', the rows by ';'.</summary>
     static string Row(string table, params string[] columns)
     {
         var reader = DBManager.dbInstance.SelectData(table, columns, new[] { "userid", "9001" });
-        Assert.True(reader.Read());
-        var values = new string[columns.Length];
-        for (int i = 0; i < columns.Length; i++) values[i] = reader.GetValue(i).ToString();
-        return string.Join("|", values);
+        var rows = new System.Collections.Generic.List<string>();
+        while (reader.Read())
+        {
+            var values = new string[columns.Length];
+            for (int i = 0; i < columns.Length; i++) values[i] = reader.GetValue(i).ToString();
+            rows.Add(string.Join("|", values));
+        }
+        return string.Join(";", rows);
     }
 
     [Fact]
@@ -29,14 +33,16 @@ public class DeviceTest
             DBUtil.InsertDBUserSetInfo(9001, "139", 1, 0, 0, 1, 0, 0, 0);
             DBUtil.UpdateDBUserSetInfo(0, 1, 1, 0, 2, 3, 1, 9001);
             DBUtil.InsertDBMedalInfo(9001, 1, 0);
+            DBUtil.InsertDBMedalInfo(9001, 2, 0);
             DBUtil.UpdateDBMedal(2, 1, 9001);
             DBManager.dbInstance.InsertValues("courseinfo", new[] { "9001", "OnePack", "0" });
+            DBManager.dbInstance.InsertValues("courseinfo", new[] { "9001", "KnowTheTriangle", "0" });
             DBUtil.UpdateDBCourseInfo("KnowTheTriangle", 1, 9001);
             Assert.Equal("小红|False|True", Row("userinfo", "name", "newuser", "exchange"));
             Assert.Equal("2021-02-02|0|4", Row("studentinfo", "birthday", "gender", "headportrait"));
             Assert.Equal("0|1|3", Row("usersetinfo", "bgm", "mode", "learnrate"));
-            Assert.Equal("2|1", Row("medalinfo", "medalno", "state"));
-            Assert.Equal("KnowTheTriangle|1", Row("courseinfo", "gameenum", "state"));
+            Assert.Equal("1|0;2|1", Row("medalinfo", "medalno", "state"));
+            Assert.Equal("OnePack|0;KnowTheTriangle|1", Row("courseinfo", "gameenum", "state"));
             Assert.Equal(3, DBUtil.SelectDBProvinceData().Count);
             Assert.Equal("深圳市", DBUtil.SelectDBCityData("44")["4403"]);
             Assert.Equal(new[] { "罗湖区", "福田区" }, DBUtil.SelectDBCountyData("44", "4403").Values);

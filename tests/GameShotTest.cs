@@ -60,6 +60,9 @@ public class GameShotTest
             App.Click("GameShot/mClose");
             Assert.False(PopUIManager.IsShow(PopEnum.GameShot));
             Assert.True(App.Shows("Twopack/KnowTheTriangle/download"));
+            App.Backend.Failing.Add("/api/Resource/Resources");
+            OpenGameShot();
+            Assert.True(File.Exists(Local("sound/knowthetriangle")));
         }
     }
 

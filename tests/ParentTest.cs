@@ -88,6 +88,9 @@ public class ParentTest
             App.Click("YesNo/Yes");
             Assert.True(App.Until(() => App.Shows("Order/item0") && !App.Shows("Order/item1")));
             Assert.Equal(0, Host.Find("Order").GetComponentsInChildren<Image>().Count(i => i.name == "link"));
+            App.Click("item0/down/pay");
+            App.Click("YesNo/Yes");
+            Assert.DoesNotContain(App.Backend.Orders, o => o["Id"].Equals(7002));
         }
     }
 
@@ -121,6 +124,9 @@ public class ParentTest
             App.Click("btnparent/user");
             App.Click("User/edit");
             Assert.Equal(new[] { "小明", "2020-1-1" }, new[] { Host.Find("ModifyInfo/name").GetComponent<InputField>().text, App.Text("rili/Text") });
+            Host.Type("ModifyInfo/name", "一二三四五六七a");
+            Host.Type("ModifyInfo/name", "一二三四五六七a八");
+            Assert.Equal("一二三四五六七a", Host.Find("ModifyInfo/name").GetComponent<InputField>().text);
             Host.Type("ModifyInfo/name", "一二三四五六七八");
             Host.Type("ModifyInfo/name", "一二三四五六七八九");
             Assert.Equal("一二三四五六七八", Host.Find("ModifyInfo/name").GetComponent<InputField>().text);

@@ -73,6 +73,9 @@ public class ShopTest
             Assert.Equal(new int?[] { 1, 2, 3, 4 }, cloned.Select(i => i.mData.Id));
             Assert.Equal("L0启蒙课程", App.Text("prefabBg/5/title"));
             Assert.All(cloned, i => Assert.True(i.mUrlPic.texture.width > 2));
+            cloned[0].mData.IconUrl = string.Empty;
+            cloned[0].Flush(cloned[0].mData);
+            Assert.True(App.Until(() => App.Shows("prefabBg/5/buynum"), 2));
             App.Click("Shop/back");
             Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Curent.Scene);
         }
@@ -97,6 +100,11 @@ public class ShopTest
             App.Click("Shop/back");
             Assert.True(App.Shows("ShopRoot"));
             Assert.False(App.Shows("GoodsRoot"));
+            App.Backend.Failing.Add("/api/Course/FreeGiftList");
+            OpenDetail("prefabBg/4");
+            Assert.False(App.Shows("GoodItem(Clone)"));
+            App.Click("down/paybtn");
+            Assert.Equal("L1基础课程", App.Text("order/title"));
         }
     }
 

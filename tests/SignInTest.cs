@@ -101,12 +101,22 @@ public class SignInTest
             Assert.True(App.Until(() => App.Text("get_number/Text") == "(60S)后获取"));
             SignIn("13900000001", "0");
             Assert.Equal("验证码错误", App.Tip());
+            App.Backend.Failing.Add("/api/UserInfo/Register");
             SignIn("13900000001");
+            Assert.Equal("网络请求失败", App.Tip());
+            Assert.False(App.Shows("Login/mMask"));
+            App.Backend.Failing.Clear();
+            App.Click("login_register/Button");
             Assert.True(App.Until(() => App.Text("login_register/Button/Text") == "跳过"));
             Player.Run(1.5f);
             Host.Type("recommend_number", "NOPE");
             App.Click("login_register/Button");
             Assert.Equal("推荐码无效", App.Tip());
+            App.Backend.Failing.Add("/api/ReferralCode/BindingReferralCode");
+            App.Click("login_register/Button");
+            Assert.Equal("网络请求失败", App.Tip());
+            Assert.False(App.Shows("Login/mMask"));
+            App.Backend.Failing.Clear();
             Host.Type("recommend_number", "KIDS2026");
             App.Click("login_register/Button");
             Assert.True(App.Until(() => App.Shows("Twopack")));
@@ -195,6 +205,29 @@ public class SignInTest
             Assert.Equal(0, TwoPackCtl.instance.mAgeLevel);
             Assert.True(PopUIManager.IsShow(PopEnum.ActivityConvert));
             Assert.Equal("L1基础课程", App.Text("ActivityConvert/Title"));
+        }
+    }
+
+    [Fact]
+    public void ChoosingOrSkippingTheStagesInTheThreepackHallOpensTheExchange()
+    {
+        Backend.User user = App.Known("13900000005", 1, true);
+        TwoPackCtl.instance = null;
+        using (var app = new App())
+        {
+            PlayerPrefs.SetInt("GameType", 2);
+            AcceptContract();
+            SignIn(user.Phone);
+            Assert.True(App.Until(() => PopUIManager.IsShow(PopEnum.CourseSelect)));
+            App.Click("t2");
+            Assert.True(PopUIManager.IsShow(PopEnum.ActivityConvert));
+            using (new App(app.Folder))
+            {
+                Assert.True(App.Until(() => PopUIManager.IsShow(PopEnum.CourseSelect)));
+                App.Click("CourseSelect/Button");
+                Assert.True(App.Shows("Threepack"));
+                Assert.True(PopUIManager.IsShow(PopEnum.ActivityConvert));
+            }
         }
     }
 

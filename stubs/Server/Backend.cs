@@ -57,6 +57,8 @@ public class Backend
     public readonly List<string> Visitors = new List<string>();
     /// <summary>MD5s that the Resources route answers in place of the served bytes' own (null leaves the path out).</summary>
     public readonly Dictionary<string, string> Md5Answers = new Dictionary<string, string>();
+    /// <summary>The paths that answer "not found", as a request that fails.</summary>
+    public readonly HashSet<string> Failing = new HashSet<string>();
     /// <summary>The paths asked, in order.</summary>
     public readonly List<string> Requests = new List<string>();
     /// <summary>How many about pages there are: about.jpg, about_02.jpg, ...; the next one is missing.</summary>
@@ -240,7 +242,7 @@ public class Backend
             reply = File(r.Path);
         else if (r.Path == "/userinfo/serviceruleV2.html")
             reply = Encoding.UTF8.GetBytes("<html><body>用户服务协议</body></html>");
-        else if (routes.TryGetValue(r.Path, out route))
+        else if (!Failing.Contains(r.Path) && routes.TryGetValue(r.Path, out route))
             lock (this)
             {
                 object answer;

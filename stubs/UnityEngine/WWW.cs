@@ -23,7 +23,7 @@ namespace UnityEngine
                 {
                     bytes = new WebClient().DownloadData(url);
                 }
-                catch (WebException e)
+                catch (Exception e)
                 {
                     error = e.Message;
                 }
