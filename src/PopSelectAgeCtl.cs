@@ -49,14 +49,11 @@ public class PopSelectAgeCtl : PopBase {
             sprites.Add(ResManager.GetSprite("onepack_sprite", "together_cook"));
             sprites.Add(ResManager.GetSprite("onepack_sprite", "animal_and_flower"));
             sprites.Add(ResManager.GetSprite("onepack_sprite", "colorful_caterpillar"));
-        } else if (age >= 5) {
+        } else {
             txt = "L2进阶课程";
             sprites.Add(ResManager.GetSprite("onepack_sprite", "catch_sheep"));
             sprites.Add(ResManager.GetSprite("onepack_sprite", "sea_bottom_adventure"));
             sprites.Add(ResManager.GetSprite("onepack_sprite", "birthday_cake"));
-        } else {
-            Debug.Log("年龄段选择错误");
-
         }
 
         gameObject.transform.Find("Cont/Text").GetComponent<Text>().text = $"<color=#FFFDFDFF>您宝宝生日为</color><color=#FFD800FF>{curbirth}</color>，即将为您开放<color=#FFD800FF>{txt}</color>的课程，请确定是否正确？";
