@@ -187,13 +187,12 @@ public class PopSelectyCity : PopBase {
             // The dictionary key is the database id and must parse as an int, or int.Parse throws.
             popSelectCityItemList[level].index = int.Parse(item.Key);
 
-            // Strips a trailing province, city or special-region suffix for display; if a name
-            // holds more than one suffix, only the last match is kept.
+            // Strips a trailing province, city or special-region suffix for display.
             string[] locations = { "省", "市", "特别行政区" };
             string specialCity = string.Empty;
             for (int i = 0; i < locations.Length; i++) {
-                if (item.Value.Contains(locations[i])) {
-                    specialCity = item.Value.Replace(locations[i], string.Empty);
+                if (item.Value.EndsWith(locations[i])) {
+                    specialCity = item.Value.Substring(0, item.Value.Length - locations[i].Length);
                 }
             }
             // A name that is nothing but a suffix comes out empty, so the full name is shown

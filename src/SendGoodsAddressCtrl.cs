@@ -108,6 +108,7 @@ public class SendGoodsAddressCtrl : SceneBase
         if (res != null && res.Code == 1)
         {
             Debug.Log("收货地址返回");
+            goodsAddresses.Clear();
             foreach (var item in res.Data)
             {
                 GoodsAddress g = new GoodsAddress();

@@ -148,10 +148,9 @@ public class ShopCtl : SceneBase
                 mItems.Add(mItemget);
                 GameObject prefab = transform.Find("ShopRoot/Viewport/Content/prefabBg/prefab").gameObject;
                 prefab.SetActive(false);
-                // Walks from the end down to index 1, so with the Id-descending order the cloned
-                // items are appended in ascending Id order. Index 0, the highest Id, is never
-                // cloned here.
-                for (int i = shopDatas.Count - 1; i > 0; i--)
+                // Walks from the end down to index 0, so with the Id-descending order the cloned
+                // items are appended in ascending Id order.
+                for (int i = shopDatas.Count - 1; i >= 0; i--)
                 {
                     // Ids 6 and 5 never get a cloned list item; 6 is already shown in the trial
                     // slot.
@@ -650,7 +649,7 @@ public class ShopCtl : SceneBase
             }
             else
             {
-                break;
+                continue;
             }
         }
         if (string.IsNullOrEmpty(mGoodsInfo.details))

@@ -175,6 +175,7 @@ public class ShopItem : MonoBehaviour
         {
             Debug.LogError(www.error + "/niconHttp = " + mData.IconUrl);
         }
+        www.Dispose();
         // Runs on success and failure alike, so the badge and the button match the type even when
         // the picture fails.
         switch (mData.ProductTypes)

@@ -34,6 +34,7 @@ public class App : IDisposable
         Backend.Md5Answers.Clear();
         Backend.Failing.Clear();
         Backend.AboutPages = 3;
+        Backend.Packages.RemoveRange(6, Backend.Packages.Count - 6);
         if (phone != null)
         {
             Known(phone, 0);

@@ -78,6 +78,10 @@ public class ShopTest
             Assert.True(App.Until(() => App.Shows("prefabBg/5/buynum"), 2));
             App.Click("Shop/back");
             Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Curent.Scene);
+            App.Backend.Packages.Add("L3拓展课程|399|0|6-7岁");
+            SceneManager.Get().OpenScene(SceneBaseEnum.Shop);
+            Assert.True(App.Until(() => App.Shows("prefabBg/0/bg")));
+            Assert.Equal(new int?[] { 1, 2, 3, 4, 7 }, Host.Find("prefabBg").GetComponentsInChildren<ShopItem>().Select(i => i.mData.Id));
         }
     }
 

@@ -67,8 +67,8 @@ public class Backend
     public readonly List<Dictionary<string, object>> Orders = new List<Dictionary<string, object>>();
     int lastId = 100;
 
-    /// <summary>The course packages: 1-4 online courses, 5 the mini program, 6 the limited offer.</summary>
-    static readonly string[] Packages = { "L0启蒙课程|299|0|3-4岁", "L1基础课程|299|0|4-5岁", "L2进阶课程|299|0|5-6岁", "完整课程包|799|0|3-6岁", "小程序砍课|0|1|3-6岁", "限时体验课|49|1|3-6岁" };
+    /// <summary>The course packages by Id from 1: 1-4 online courses, 5 the mini program, 6 the limited offer.</summary>
+    public readonly List<string> Packages = new List<string> { "L0启蒙课程|299|0|3-4岁", "L1基础课程|299|0|4-5岁", "L2进阶课程|299|0|5-6岁", "完整课程包|799|0|3-6岁", "小程序砍课|0|1|3-6岁", "限时体验课|49|1|3-6岁" };
 
     readonly HttpListener listener = new HttpListener();
     readonly Dictionary<string, Func<Request, object>> routes = new Dictionary<string, Func<Request, object>>();
@@ -130,10 +130,10 @@ public class Backend
         routes["/api/UserInfo/GamePath"] = r => Ok(new Dictionary<string, object> { { "UserId", r.UserId }, { "MPathFullXiaoBan", 0 }, { "MPathFullZhongBan", 0 }, { "MPathFullDaBan", 0 }, { "MPlayIndexXiaoBan", 0 }, { "MPlayIndexZhongBan", 0 }, { "MPlayIndexDaBan", 0 } });
         routes["/api/UserInfo/GainMedalData"] = r => Ok(new Dictionary<string, object> { { "UserId", r.UserId }, { "Coin", 0 }, { "Medal", 0 } });
         routes["/api/UserInfo/AllGameData"] = r => Ok(new object[0]);
-        routes["/api/FirstIteration/ListOfGoods"] = r => Ok(Enumerable.Range(1, 6).Select(id => ShopItem(id, r.UserId)).ToArray());
+        routes["/api/FirstIteration/ListOfGoods"] = r => Ok(Enumerable.Range(1, Packages.Count).Select(id => ShopItem(id, r.UserId)).ToArray());
         routes["/api/Course/ListOfGoods"] = r => Ok(new Dictionary<string, object>
         {
-            { "curriculumPackageDtoList", Enumerable.Range(1, 6).Select(id => ShopItem(id, r.UserId)).ToArray() },
+            { "curriculumPackageDtoList", Enumerable.Range(1, Packages.Count).Select(id => ShopItem(id, r.UserId)).ToArray() },
             { "stageOfThePriceList", Enumerable.Range(0, 3).Select(age => new Dictionary<string, object> { { "AgeStage", age }, { "Number", 1 }, { "Price", 49 } }).ToArray() },
         });
         routes["/api/FirstIteration/CommodityDetails"] = r =>

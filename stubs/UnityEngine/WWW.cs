@@ -7,7 +7,7 @@ using UnityEngine.Networking;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         volatile bool done;
 
@@ -48,6 +48,9 @@ namespace UnityEngine
                 return t;
             }
         }
+
+        /// <summary>Lets go of the downloaded bytes; textures already read stay.</summary>
+        public void Dispose() { bytes = null; }
     }
 }
 
