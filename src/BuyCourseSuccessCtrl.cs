@@ -41,11 +41,11 @@ public class BuyCourseSuccessCtrl : SceneBase {
 
 
     /// <summary>
-    /// parmas[0] must be the paid price as a string; the cast throws if it is any other type.
+    /// args[0] must be the paid price as a string; the cast throws if it is any other type.
     /// </summary>
-    public override void Init(params object[] parmas)
+    public override void Init(params object[] args)
     {
-        string payPrice = (string)parmas[0];
+        string payPrice = (string)args[0];
 
         Flush(payPrice);
     }

@@ -149,7 +149,7 @@ public class CameraAlbumController : MonoBehaviour
 
         toc_default<tos_default> get_tos = null;
         get_tos = ServerManager.Instance.Post<tos_default>(ServerUrl.UpdateUserMachine
-            , tos_default.New().AddUserId().AddSystem("ios").AddMachineld());
+            , tos_default.New().AddUserId().AddSystem("ios").AddMachineId());
 
         // A null response or any Code other than 1 counts as failure.
         if (get_tos != null && get_tos.Code == 1)

@@ -89,7 +89,7 @@ public class CourseSystemSelectCtl : PopBase {
         PopUIManager.Close(PopEnum.CourseSelect);
         if (StudentInfo.Get().userid == -1)
         {
-            StudentInfo.Get().SetTouristCoure(selectIndex);
+            StudentInfo.Get().SetTouristCourse(selectIndex);
         }
 
         if (TwoPackCtl.instance)
@@ -112,7 +112,7 @@ public class CourseSystemSelectCtl : PopBase {
         PopUIManager.Close(PopEnum.CourseSelect);
         if (StudentInfo.Get().userid == -1)
         {
-            StudentInfo.Get().SetTouristCoure(0);
+            StudentInfo.Get().SetTouristCourse(0);
         }
         if (TwoPackCtl.instance)
         {

@@ -25,7 +25,7 @@ public class DBManager
 
     DBManager()
     {
-        mConnection = new SqliteConnection(ConstantPath.dbContectPathHead + Application.persistentDataPath + "/app.db");
+        mConnection = new SqliteConnection(ConstantPath.dbConnectPathHead + Application.persistentDataPath + "/app.db");
         mConnection.Open();
 
         SqliteCommand command = mConnection.CreateCommand();
@@ -57,7 +57,7 @@ public class DBManager
     /// Sets the columns of colValuePairs (column, value, column, value...) in the rows that match
     /// whereColValue (column, value).
     /// </summary>
-    public void UpdataData(string table, string[] colValuePairs, string[] whereColValue)
+    public void UpdateData(string table, string[] colValuePairs, string[] whereColValue)
     {
         SqliteCommand command = mConnection.CreateCommand();
         command.CommandText = "UPDATE " + table + " SET " + Pairs(command, colValuePairs, "@s", ", ")

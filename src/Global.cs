@@ -463,8 +463,8 @@ public class Global : MonoBehaviour
             }
             else
             {
-                Debug.LogError(SceneManager.Get().Curent.Scene);
-                switch (SceneManager.Get().Curent.Scene)
+                Debug.LogError(SceneManager.Get().Current.Scene);
+                switch (SceneManager.Get().Current.Scene)
                 {
                     case SceneBaseEnum.Login:
                         ExitGame();
@@ -473,9 +473,9 @@ public class Global : MonoBehaviour
                     case SceneBaseEnum.Shop:
                     case SceneBaseEnum.StudyInfo:
                     case SceneBaseEnum.TestSystem:
-                        if (null != SceneManager.Get().Curent.CallbackReturn)
+                        if (null != SceneManager.Get().Current.CallbackReturn)
                         {
-                            SceneManager.Get().Curent.CallbackReturn();
+                            SceneManager.Get().Current.CallbackReturn();
                         }
                         else
                         {

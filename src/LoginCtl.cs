@@ -72,8 +72,8 @@ public class LoginCtl : SceneBase
         // If any is missing, the manual login UI is built.
         if (isPopContract && IsConnect.NetAvailable && !string.IsNullOrEmpty(phone))
         {
-            Debug.Log("自动登录：" + tos_default.New().AddPhone(phone) + "    " + tos_default.New().AddMachineld());
-            toc_default<toc_login> toc = ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(phone).AddMachineld());
+            Debug.Log("自动登录：" + tos_default.New().AddPhone(phone) + "    " + tos_default.New().AddMachineId());
+            toc_default<toc_login> toc = ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(phone).AddMachineId());
             Debug.Log("自动登录检测返回码：code+" + (toc != null ? toc.Code.ToString() : "null"));
             if (toc != null)
             {
@@ -199,7 +199,7 @@ public class LoginCtl : SceneBase
                     return;
                 }
 
-                json.AddVerificationCode(inputVerifyCode.text).AddMachineld();
+                json.AddVerificationCode(inputVerifyCode.text).AddMachineId();
 
                 // The mask is moved to the top and shown so the panel can't be tapped again while
                 // the blocking Post runs.
@@ -534,7 +534,7 @@ public class LoginCtl : SceneBase
         toc_default<string> toc = JsonManager.Json2Object<toc_default<string>>(data);
         toc_verifycode verify = null == toc.Data ? null : JsonManager.Json2Object<toc_verifycode>(toc.Data);
         bool isRegistered = false;
-        toc_default<toc_login> tocPhone = null == verify ? null : ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(verify.Phone).AddMachineld());
+        toc_default<toc_login> tocPhone = null == verify ? null : ServerManager.Instance.Get<toc_login>(ServerUrl.VerifyPhone, tos_default.New().AddPhone(verify.Phone).AddMachineId());
         if (tocPhone != null)
         {
             if (tocPhone.Code == 1 || tocPhone.Code == 5)

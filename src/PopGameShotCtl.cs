@@ -71,7 +71,7 @@ public class PopGameShotCtl : PopBase
             }
         }
         mBg.color = Color.white;
-        mBg.texture = ResManager.GetScreenShort(mScene.ToString().ToLower(), mScene.ToString() + ApkInfo.GetTipsLastName(), LoadResourcesEnum.Ab);
+        mBg.texture = ResManager.GetScreenshot(mScene.ToString().ToLower(), mScene.ToString() + ApkInfo.GetTipsLastName(), LoadResourcesEnum.Ab);
         SoundManager.instance.PlayShort("aa_game_name", gamedata.game_name_zh + (ApkInfo.IsChinese() ? string.Empty : "en"));
 
         #region 下载AB资源
@@ -161,7 +161,7 @@ public class PopGameShotCtl : PopBase
                     if (null != TwoPackCtl.instance)
                         TwoPackCtl.instance.ReflushDownLoad(mScene);
                     if (null != ThreePackCtl.instance)
-                        ThreePackCtl.instance.RefulshDownLoad(mScene);
+                        ThreePackCtl.instance.ReflushDownLoad(mScene);
                     if (find_md5_dic.ContainsKey(ab) && !find_md5_dic[ab].Equals(file_md5))
                     {
                         Debug.Log("MD5 匹配失败ab=" + ab + "\nfile_md5 = " + file_md5 + "\n网络md5 = " + find_md5_dic[ab]);

@@ -236,7 +236,7 @@ public class PopPayMent : PopBase
 
     public bool GetUserActivity()
     {
-        var response = ServerManager.Instance.Get<bool>(ServerUrl.UserJoinActivitie + "?", tos_default.New().AddUserId());
+        var response = ServerManager.Instance.Get<bool>(ServerUrl.UserJoinActivities + "?", tos_default.New().AddUserId());
         if (response != null)
         {
             if (response.Code == 1)

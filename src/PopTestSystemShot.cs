@@ -70,7 +70,7 @@ public class PopTestSystemShot : PopBase
             }
 
             mBg.color = Color.white;
-            mBg.texture = ResManager.GetScreenShort(screenName, screenName);
+            mBg.texture = ResManager.GetScreenshot(screenName, screenName);
         }
 
         if (Common.gIsMinProcess)

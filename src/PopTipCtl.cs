@@ -6,7 +6,7 @@ using System.Collections;
 public class PopTipCtl : PopBase
 {
     public string m_text;
-    bool isTimOut;
+    bool isTimeOut;
     private IEnumerator Start()
     {
         for (float i = 0; i < 1; i += Time.deltaTime * 3)
@@ -20,9 +20,9 @@ public class PopTipCtl : PopBase
         frame.SetData("online_sprite", "sleep_animation_", 0, 16, 8);
     }
 
-    public void SetMsg(string text, bool _tipTimOut = false)
+    public void SetMsg(string text, bool tipTimeOut = false)
     {
-        isTimOut = _tipTimOut;
+        isTimeOut = tipTimeOut;
         m_text = text;
         transform.Find("Text").GetComponent<Text>().text = text;
     }
@@ -42,7 +42,7 @@ public class PopTipCtl : PopBase
     public void CloseTip()
     {
         PopUIManager.Close(PopEnum.PopTip);
-        if (isTimOut)
+        if (isTimeOut)
         {
             TopTitleCtl.instance.OnClkReturn();
         }

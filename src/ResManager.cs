@@ -57,7 +57,7 @@ public class ResManager : MonoBehaviour
     /// <summary>
     /// A game's screenshot: the downloaded image file screenshort/bundle when there, else Resources/screenshort/name.
     /// </summary>
-    public static Texture2D GetScreenShort(string bundle, string name, LoadResourcesEnum type = LoadResourcesEnum.NetWeiduan)
+    public static Texture2D GetScreenshot(string bundle, string name, LoadResourcesEnum type = LoadResourcesEnum.NetWeiduan)
     {
         Texture2D texture = LoadFromBundle<Texture2D>("screenshort/" + bundle, name);
         if (null == texture)

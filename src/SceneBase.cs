@@ -13,7 +13,7 @@ public class SceneBase : MonoBehaviour
     /// </summary>
     public Action CallbackReturn;
 
-    public virtual void Init(params object[] parmas)
+    public virtual void Init(params object[] args)
     {
     }
 }

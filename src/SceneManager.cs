@@ -15,7 +15,7 @@ public class SceneManager : MonoBehaviour
     /// <summary>
     /// The scene shown now.
     /// </summary>
-    public SceneBase Curent;
+    public SceneBase Current;
 
     public static SceneManager Get()
     {
@@ -33,19 +33,19 @@ public class SceneManager : MonoBehaviour
     /// </summary>
     public void OpenScene(SceneBaseEnum e, params object[] args)
     {
-        if (null != Curent)
+        if (null != Current)
         {
-            Destroy(Curent.gameObject);
+            Destroy(Current.gameObject);
         }
         DestroyScene(e);
 
         GameObject obj = Instantiate(ResManager.GetPrefabInResources("scene", e.ToString()));
         obj.name = e.ToString();
         obj.transform.SetParent(Global.instance.mCanvasScene, false);
-        Curent = obj.GetComponent<SceneBase>();
-        Curent.Scene = e;
-        mScenes[e] = Curent;
-        Curent.Init(args);
+        Current = obj.GetComponent<SceneBase>();
+        Current.Scene = e;
+        mScenes[e] = Current;
+        Current.Init(args);
     }
 
     public void DestroyScene(SceneBaseEnum e)

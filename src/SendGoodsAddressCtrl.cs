@@ -67,13 +67,13 @@ public class SendGoodsAddressCtrl : SceneBase
     /// <summary>
     /// 场景初始化
     /// </summary>
-    /// <param name="parmas"></param>
-    public override void Init(params object[] parmas)
+    /// <param name="args"></param>
+    public override void Init(params object[] args)
     {
         isCanPay = true;
         IsFirstInto = true;
-        int curriculumPackageId = (int)parmas[0];
-        curAgeId = (int?)parmas[1];
+        int curriculumPackageId = (int)args[0];
+        curAgeId = (int?)args[1];
         Debug.Log("curAgeId: " + curAgeId);
         curEditorAddressState = EditorAddressState.None;
         Flush(curriculumPackageId);

@@ -8,7 +8,7 @@ using UnityEngine;
 /// <summary>
 /// HTTP to the app's server: base + ServerUrl path + the tos_default parameters. Sync calls return the
 /// parsed envelope, or null when the request fails; async ones hand the raw reply to their callback on
-/// the main thread (through ServerRuner), and nothing when the request fails.
+/// the main thread (through ServerRunner), and nothing when the request fails.
 /// </summary>
 public class ServerManager
 {
@@ -117,19 +117,19 @@ public class ServerManager
 
     /// <summary>
     /// Runs the request on a worker thread and queues the reply for the main thread under url. Starts
-    /// ServerRuner first when there is none.
+    /// ServerRunner first when there is none.
     /// </summary>
     static void RunAsync(string url, string method, string address, string body, Action<string> callback)
     {
-        if (null == ServerRuner.Current)
+        if (null == ServerRunner.Current)
         {
-            GameObject runer = new GameObject("ServerRuner");
-            runer.AddComponent<ServerRuner>();
-            UnityEngine.Object.DontDestroyOnLoad(runer);
+            GameObject runner = new GameObject("ServerRunner");
+            runner.AddComponent<ServerRunner>();
+            UnityEngine.Object.DontDestroyOnLoad(runner);
         }
         ThreadPool.QueueUserWorkItem(state =>
         {
-            ServerRuner.QueueOnMainThread(url, new UnityServerCallback(callback, Request(method, address, body)));
+            ServerRunner.QueueOnMainThread(url, new UnityServerCallback(callback, Request(method, address, body)));
         });
     }
 }

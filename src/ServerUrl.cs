@@ -40,7 +40,7 @@ public class ServerUrl
     /// <summary>
     /// 获取课程详情
     /// </summary>
-    public static readonly string CouresDetail = "/api/FirstIteration/CommodityDetails?";
+    public static readonly string CourseDetail = "/api/FirstIteration/CommodityDetails?";
 
     /// <summary>
     /// 获取已购买课程
@@ -89,7 +89,7 @@ public class ServerUrl
     /// <summary>
     /// 用户是否参加活动
     /// </summary>
-    public static readonly string UserJoinActivitie = "/api/UserInfo/UserJoinActivities";
+    public static readonly string UserJoinActivities = "/api/UserInfo/UserJoinActivities";
 
     /// <summary>
     /// 查询是否已买苹果商品

@@ -231,7 +231,7 @@ public class ShopCtl : SceneBase
         SoundManager.instance.PlayShort("进去", 1);
         currentGoodsID = goods.Id;
         isHall = false;
-        var aaa = ServerManager.Instance.Get<toc_data_shopgoods>(ServerUrl.CouresDetail, tos_default.New().AddUserId().AddcurriculumPackageId(goods.Id));
+        var aaa = ServerManager.Instance.Get<toc_data_shopgoods>(ServerUrl.CourseDetail, tos_default.New().AddUserId().AddcurriculumPackageId(goods.Id));
         if (aaa.Code != 1)
             return;
         mGoodsInfo = aaa.Data;
@@ -610,7 +610,7 @@ public class ShopCtl : SceneBase
         else
         {
             tranContent.Find("head/layout/0").gameObject.SetActive(true);
-            tranContent.Find("head/layout/0/Text").GetComponent<Text>().text = StringSpilt(mGoodsInfo.AbilityImprovement);
+            tranContent.Find("head/layout/0/Text").GetComponent<Text>().text = StringSplit(mGoodsInfo.AbilityImprovement);
         }
         if (string.IsNullOrEmpty(mGoodsInfo.GamificationCourse))
         {
@@ -619,7 +619,7 @@ public class ShopCtl : SceneBase
         else
         {
             tranContent.Find("head/layout/1").gameObject.SetActive(true);
-            tranContent.Find("head/layout/1/Text").GetComponent<Text>().text = StringSpilt(mGoodsInfo.GamificationCourse);
+            tranContent.Find("head/layout/1/Text").GetComponent<Text>().text = StringSplit(mGoodsInfo.GamificationCourse);
         }
         if (string.IsNullOrEmpty(mGoodsInfo.TestLiftingProblem))
         {
@@ -628,7 +628,7 @@ public class ShopCtl : SceneBase
         else
         {
             tranContent.Find("head/layout/2").gameObject.SetActive(true);
-            tranContent.Find("head/layout/2/Text").GetComponent<Text>().text = StringSpilt(mGoodsInfo.TestLiftingProblem);
+            tranContent.Find("head/layout/2/Text").GetComponent<Text>().text = StringSplit(mGoodsInfo.TestLiftingProblem);
         }
         if (string.IsNullOrEmpty(mGoodsInfo.Animation))
         {
@@ -637,7 +637,7 @@ public class ShopCtl : SceneBase
         else
         {
             tranContent.Find("head/layout/3").gameObject.SetActive(true);
-            tranContent.Find("head/layout/3/Text").GetComponent<Text>().text = StringSpilt(mGoodsInfo.Animation);
+            tranContent.Find("head/layout/3/Text").GetComponent<Text>().text = StringSplit(mGoodsInfo.Animation);
         }
         //销毁
         for (int i = 0; i < 50; i++)
@@ -729,7 +729,7 @@ public class ShopCtl : SceneBase
     /// Turns '|'-separated text into lines. Example: "a|b|c" becomes "a\nb\nc". A missing string
     /// throws on Split.
     /// </summary>
-    private string StringSpilt(string str)
+    private string StringSplit(string str)
     {
         var strings = str.Split('|');
         string s = string.Empty;
@@ -805,7 +805,7 @@ public class ShopCtl : SceneBase
     /// <summary>
     /// 调整ScrollRtran
     /// </summary>
-    void FlushScorllRtran()
+    void FlushScrollRtran()
     {
         int num = 0;
         float offecty = 0;

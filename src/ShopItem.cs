@@ -17,7 +17,7 @@ public class ShopItem : MonoBehaviour
     public Text mLine;
     public Text m_Time;
     public toc_data_shoplist mData;
-    public Action funcFlushScorll;
+    public Action funcFlushScroll;
 
     /// <summary>
     /// Fills one shop card from data; the list argument is not read here.

@@ -166,7 +166,7 @@ public class StudentInfo
     /// <summary>
     /// Keeps the stage a guest picked (LoginCtl reads "touries" to skip the course pick next time).
     /// </summary>
-    public void SetTouristCoure(int stage)
+    public void SetTouristCourse(int stage)
     {
         PlayerPrefs.SetInt("touries", stage);
     }

@@ -20,7 +20,7 @@ public class ThreePackCtl : SceneBase
         Debug.Log("ThreePackCtl item = " + item);
     }
 
-    public void RefulshDownLoad(SceneEnum scene)
+    public void ReflushDownLoad(SceneEnum scene)
     {
         Debug.Log("ThreePackCtl resources refreshed: " + scene);
     }

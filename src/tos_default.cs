@@ -253,10 +253,10 @@ public class tos_default : MonoBehaviour
 		return this;
 	}
 
-	public tos_default AddFlag(int falg)
+	public tos_default AddFlag(int flag)
 	{
 		param_name.Add("flag");
-		param_value.Add(falg.ToString());
+		param_value.Add(flag.ToString());
 		return this;
 	}
 
@@ -267,7 +267,7 @@ public class tos_default : MonoBehaviour
 		return this;
 	}
 
-	public tos_default AddMachineld()
+	public tos_default AddMachineId()
 	{
 		param_name.Add("machineId");
 		param_value.Add(MD5Tool.GetDeviceId());
@@ -284,7 +284,7 @@ public class tos_default : MonoBehaviour
 /// </summary>
 public class ConstantPath
 {
-	public static readonly string dbContectPathHead = "URI=file:";
+	public static readonly string dbConnectPathHead = "URI=file:";
 
 }
 /// <summary>
@@ -321,32 +321,32 @@ public class DBUtil
     {
         // The first array alternates column name and value. The second array is the column-value
         // condition: the user's row of this medal.
-        DBManager.dbInstance.UpdataData("medalinfo", new string[] { "medalno", _medalno.ToString(), "state", _state.ToString() },
+        DBManager.dbInstance.UpdateData("medalinfo", new string[] { "medalno", _medalno.ToString(), "state", _state.ToString() },
             new string[] { "userid",userid.ToString(), "medalno", _medalno.ToString() });
     }
 
     public static void UpdateDBUserInfo(string _name, bool _newuser, bool _exchange, int userId)
     {
-        DBManager.dbInstance.UpdataData("userinfo", new string[] { "name", _name, "newuser", _newuser.ToString(),"exchange",_exchange.ToString() },
+        DBManager.dbInstance.UpdateData("userinfo", new string[] { "name", _name, "newuser", _newuser.ToString(),"exchange",_exchange.ToString() },
             new string[] { "userid",userId.ToString() });
     }
     public static void UpdateDBUserSetInfo(int _bgm, int _mode, int _logintype, int _guidepage, int _screentime, int _learnrate, int _pattern,int userId)
     {
-        DBManager.dbInstance.UpdataData("usersetinfo", new string[] { "bgm", _bgm.ToString(), "mode", _mode.ToString(), 
+        DBManager.dbInstance.UpdateData("usersetinfo", new string[] { "bgm", _bgm.ToString(), "mode", _mode.ToString(), 
            "logintype", _logintype.ToString(), "guidepage",_guidepage.ToString(),"screentime",_screentime.ToString(),
         "learnrate",_learnrate.ToString(),"pattern",_pattern.ToString()},
         new string[] { "userid", userId.ToString() });
     }
     public static void UpdateDBStudentInfo(string _name,string _birthday,int _gender,int _headportrait, int userId)
     {
-        DBManager.dbInstance.UpdataData("studentinfo", new string[] { "name", _name, "birthday", _birthday, "gender", _gender.ToString(),"headportrait",_headportrait.ToString()},
+        DBManager.dbInstance.UpdateData("studentinfo", new string[] { "name", _name, "birthday", _birthday, "gender", _gender.ToString(),"headportrait",_headportrait.ToString()},
         new string[] { "userid", userId.ToString() });
     }
 
-    public static void UpdateDBCourseInfo(string gamaename, int state, int userid)
+    public static void UpdateDBCourseInfo(string gameEnum, int state, int userid)
     {
-        DBManager.dbInstance.UpdataData ("courseinfo", new string[] {"gameenum", gamaename,"state",state.ToString()},
-            new string[] {"userid",userid.ToString (), "gameenum", gamaename});
+        DBManager.dbInstance.UpdateData ("courseinfo", new string[] {"gameenum", gameEnum,"state",state.ToString()},
+            new string[] {"userid",userid.ToString (), "gameenum", gameEnum});
 	}
 
 	//获取服务器上省份数据
@@ -379,10 +379,10 @@ public class DBUtil
 
         return provincedic;
     }
-	public static System.Collections.Generic.Dictionary<string,string> SelectDBCityData(string privanceId){
+	public static System.Collections.Generic.Dictionary<string,string> SelectDBCityData(string provinceId){
 		string str_cityid = string.Empty;
 		string str_cityname = string.Empty;
-		SqliteDataReader dataReader = DBManager.dbInstance.SelectData ("City", new string[]{ "scityid", "scityname" }, new string[]{ "sproid", privanceId });//this is Table name always
+		SqliteDataReader dataReader = DBManager.dbInstance.SelectData ("City", new string[]{ "scityid", "scityname" }, new string[]{ "sproid", provinceId });//this is Table name always
 		System.Collections.Generic.List<string> citylist = new System.Collections.Generic.List<string>();
         System.Collections.Generic.Dictionary<string, string> citydic = new System.Collections.Generic.Dictionary<string, string>();
         Debug.Log (201);
@@ -412,10 +412,10 @@ public class DBUtil
         }
         return citydic;
     }
-	public static System.Collections.Generic.Dictionary<string,string> SelectDBCountyData(string privanceId,string cityId)
+	public static System.Collections.Generic.Dictionary<string,string> SelectDBCountyData(string provinceId,string cityId)
     {
-        Debug.Log("privanceId:" + privanceId + "cityId:" + cityId);
-		// privanceId is only logged. The rows are filtered by cityId alone.
+        Debug.Log("provinceId:" + provinceId + "cityId:" + cityId);
+		// provinceId is only logged. The rows are filtered by cityId alone.
 		SqliteDataReader dataReader = DBManager.dbInstance.SelectData ("District", new string[]{ "sdisid", "sdisname" }, new string[]{ "sdiscityid",cityId });
 		System.Collections.Generic.Dictionary<string,string> countydic = new System.Collections.Generic.Dictionary<string, string> ();
         System.Collections.Generic.List<string> countylist = new System.Collections.Generic.List<string>();

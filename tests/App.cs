@@ -42,7 +42,7 @@ public class App : IDisposable
             PrefsPort.SetAutoLoginPhone(phone);
         }
         Host.BuildStartScene();
-        Until(() => SceneManager.Get().Curent != null && (phone == null || SceneManager.Get().Curent.Scene == SceneBaseEnum.Twopack));
+        Until(() => SceneManager.Get().Current != null && (phone == null || SceneManager.Get().Current.Scene == SceneBaseEnum.Twopack));
         Player.Run(0.5f);
     }
 

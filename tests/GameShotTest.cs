@@ -77,7 +77,7 @@ public class GameShotTest
             Assert.True(File.Exists(Local("prefab/testsystem_1_1")));
             App.Click("TrainShot/mNext");
             Assert.False(PopUIManager.IsShow(PopEnum.TrainShot));
-            Assert.Equal(SceneBaseEnum.TestSystem, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.TestSystem, SceneManager.Get().Current.Scene);
         }
     }
 }

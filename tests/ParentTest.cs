@@ -44,13 +44,13 @@ public class ParentTest
             App.Click("UI/return");
             Backend.User user = App.Backend.Users["13600000001"];
             Assert.Equal(new[] { 1, 2 }, new[] { user.GuidePage, user.LearningRate });
-            Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Current.Scene);
             OpenParentCentre();
             Host.Click("UI/feedback");
             Player.Run(0.1f);
-            Assert.Equal(SceneBaseEnum.StudyInfo, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.StudyInfo, SceneManager.Get().Current.Scene);
             Player.Run(0.2f);
-            Assert.Equal(SceneBaseEnum.FeedBack, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.FeedBack, SceneManager.Get().Current.Scene);
         }
     }
 
@@ -110,7 +110,7 @@ public class ParentTest
             Assert.Equal("用户不存在", App.Tip());
             App.Backend.Users["13600000003"] = user;
             App.Click("Exit/yes");
-            Assert.Equal(SceneBaseEnum.Login, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.Login, SceneManager.Get().Current.Scene);
             Assert.Equal(string.Empty, PrefsPort.GetAutoLoginPhone());
         }
     }

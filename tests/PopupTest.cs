@@ -53,7 +53,7 @@ public class PopupTest
             ((PopTipCtl)PopUIManager.Open(PopEnum.PopTip)).SetMsg("时间到了", true);
             App.Click("PopTip/close");
             Assert.False(App.Shows("CanvasScene/KnowTheTriangle"));
-            Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Current.Scene);
         }
     }
 

@@ -26,7 +26,7 @@ public class ShopTest
         OpenShop();
         OpenDetail("prefabBg/5");
         App.Click("down/paybtn");
-        Assert.Equal(SceneBaseEnum.SendGoodsAddress, SceneManager.Get().Curent.Scene);
+        Assert.Equal(SceneBaseEnum.SendGoodsAddress, SceneManager.Get().Current.Scene);
     }
 
     /// <summary>The address scene with one address, as a buyer coming back from adding it sees it.</summary>
@@ -77,7 +77,7 @@ public class ShopTest
             cloned[0].Flush(cloned[0].mData);
             Assert.True(App.Until(() => App.Shows("prefabBg/5/buynum"), 2));
             App.Click("Shop/back");
-            Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.Twopack, SceneManager.Get().Current.Scene);
             App.Backend.Packages.Add("L3拓展课程|399|0|6-7岁");
             SceneManager.Get().OpenScene(SceneBaseEnum.Shop);
             Assert.True(App.Until(() => App.Shows("prefabBg/0/bg")));
@@ -125,7 +125,7 @@ public class ShopTest
                 App.Click(buy);
                 Assert.True(PopUIManager.IsShow(PopEnum.LockChild));
                 LockChildTest.Press(LockChildTest.Answer().ToString());
-                Assert.Equal(SceneBaseEnum.Shop, SceneManager.Get().Curent.Scene);
+                Assert.Equal(SceneBaseEnum.Shop, SceneManager.Get().Current.Scene);
             }
             Global.instance.mParentLock = false;
             PopUIManager.Open(PopEnum.PayGame);
@@ -150,7 +150,7 @@ public class ShopTest
             App.Click("PaySelectAge/age2");
             Assert.False(Host.Find("PaySelectAge/age0").GetComponent<Toggle>().isOn);
             App.Click("PaySelectAge/confirm");
-            Assert.Equal(SceneBaseEnum.SendGoodsAddress, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.SendGoodsAddress, SceneManager.Get().Current.Scene);
             Assert.Equal(2, ShopCtl.instance.curAgeId);
             Assert.Equal("限时体验课", App.Text("order/title"));
         }
@@ -241,7 +241,7 @@ public class ShopTest
             Assert.Single(Host.Find("CanvasTop").GetComponentsInChildren<Text>(), t => t.text == "支付失败");
             Global.instance.CallbackAndroid_Pay("true");
             Player.Run(0.1f);
-            Assert.Equal(SceneBaseEnum.BuyCourseSuccess, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.BuyCourseSuccess, SceneManager.Get().Current.Scene);
             Assert.Equal("已支付￥299", App.Text("BuyCourseSuccess/price"));
             App.Click("BuyCourseSuccess/save");
             App.Click("BuyCourseSuccess/copy");
@@ -249,7 +249,7 @@ public class ShopTest
             Assert.True(File.Exists(qr));
             Assert.Equal(new object[] { "saveQRCode", qr, "copyCont", "kimikids-youyou" }, AndroidJavaObject.Calls.Skip(1).SelectMany(c => new[] { c[1], ((object[])c[2])[0] }));
             App.Click("BuyCourseSuccess/finish");
-            Assert.Equal(SceneBaseEnum.Shop, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.Shop, SceneManager.Get().Current.Scene);
         }
     }
 

@@ -27,7 +27,7 @@ public class SignInTest
         string bundle;
         using (var app = new App())
         {
-            Assert.Equal(SceneBaseEnum.Login, SceneManager.Get().Curent.Scene);
+            Assert.Equal(SceneBaseEnum.Login, SceneManager.Get().Current.Scene);
             Assert.True(PopUIManager.IsShow(PopEnum.Contract));
             Assert.False(PopUIManager.IsShow(PopEnum.UpdateApk));
             bundle = PathTool.gPersistentDataPath + "sprite/online_sprite";

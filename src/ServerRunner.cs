@@ -29,14 +29,14 @@ public class UnityServerCallback
     }
 }
 
-public class ServerRuner: MonoBehaviour
+public class ServerRunner: MonoBehaviour
 {
-    static ServerRuner _current;    
+    static ServerRunner _current;    
 
     Dictionary<string, UnityServerCallback> _actions = new Dictionary<string, UnityServerCallback>();
     List<UnityServerCallback> _currentActions = new List<UnityServerCallback>();
 
-    public static ServerRuner Current
+    public static ServerRunner Current
     {
         get
         {
