@@ -481,11 +481,11 @@ public class Global : MonoBehaviour
                         {
                             // With no scene callback, the return target depends on the stored game
                             // type. Any value other than 1 or 2 leaves the scene unchanged.
-                            if (PrefsPort.GetGameType() == 1)
+                            if (PrefsPort.GetGameType() == (int)PlayGame.Dad)
                             {
                                 SceneManager.Get().OpenScene(SceneBaseEnum.Twopack);
                             }
-                            else if (PrefsPort.GetGameType() == 2)
+                            else if (PrefsPort.GetGameType() == (int)PlayGame.Son)
                             {
                                 SceneManager.Get().OpenScene(SceneBaseEnum.Threepack);
                             }

@@ -368,11 +368,11 @@ public class LoginCtl : SceneBase
         }
         StudentInfo.Get().UpdateGameBuyState(false);
         // Guests always go to the Twopack scene, whatever the saved game type.
-        if (StudentInfo.Get().userid == -1 || PrefsPort.GetGameType() == 1)
+        if (StudentInfo.Get().userid == -1 || PrefsPort.GetGameType() == (int)PlayGame.Dad)
         {
             SceneManager.Get().OpenScene(SceneBaseEnum.Twopack);
         }
-        else if (PrefsPort.GetGameType() == 2)        //直接进入到三件套界面
+        else if (PrefsPort.GetGameType() == (int)PlayGame.Son)        //直接进入到三件套界面
         {
             SceneManager.Get().OpenScene(SceneBaseEnum.Threepack);
         }

@@ -104,10 +104,10 @@ public class StudyInfoCtl : SceneBase {
         }
         switch (PrefsPort.GetGameType())
         {
-            case 2:
+            case (int)PlayGame.Son:
                 SceneManager.Get().OpenScene(SceneBaseEnum.Threepack);
                 break;
-            case 1:
+            case (int)PlayGame.Dad:
                 SceneManager.Get().OpenScene(SceneBaseEnum.Twopack);
                 break;
             default:

@@ -48,11 +48,11 @@ public class TopTitleCtl : MonoBehaviour
     {
         SoundManager.instance.PlayShort("button_down");
         Destroy(Global.instance.mCurrentGame);
-        if (PrefsPort.GetGameType() == 1)
+        if (PrefsPort.GetGameType() == (int)PlayGame.Dad)
         {
             SceneManager.Get().OpenScene(SceneBaseEnum.Twopack);
         }
-        else if (PrefsPort.GetGameType() == 2)
+        else if (PrefsPort.GetGameType() == (int)PlayGame.Son)
         {
             SceneManager.Get().OpenScene(SceneBaseEnum.Threepack);
         }
