@@ -85,11 +85,10 @@ public class BuyCourseSuccessCtrl : SceneBase {
     IEnumerator SavePic(Texture2D txt2D)
     {
         byte[] file = txt2D.EncodeToPNG();
-        int len = file.Length;
         FileInfo FFile = new FileInfo(Application.persistentDataPath + "/二维码.png");
 
         Stream sw = FFile.Create();
-        sw.Write(file, 0, len);
+        sw.Write(file, 0, file.Length);
         sw.Close();
         sw.Dispose();
         var path = Path.Combine(Application.persistentDataPath, "二维码.png");

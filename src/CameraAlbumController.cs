@@ -147,8 +147,7 @@ public class CameraAlbumController : MonoBehaviour
         // The value is stored before the post, so it is kept even if the update fails.
         Global.instance.UG_IOS = ug;
 
-        toc_default<tos_default> get_tos = null;
-        get_tos = ServerManager.Instance.Post<tos_default>(ServerUrl.UpdateUserMachine
+        toc_default<tos_default> get_tos = ServerManager.Instance.Post<tos_default>(ServerUrl.UpdateUserMachine
             , tos_default.New().AddUserId().AddSystem("ios").AddMachineId());
 
         // A null response or any Code other than 1 counts as failure.
@@ -234,11 +233,10 @@ public class CameraAlbumController : MonoBehaviour
     IEnumerator SavePic(Texture2D txt2D)
     {
         byte[] file = txt2D.EncodeToPNG();
-        int dataLength = file.Length;
         System.IO.FileInfo File = new System.IO.FileInfo(Application.persistentDataPath + "/二维码.png");
         // The stream is closed before the native save, so the file is complete when it is read.
         System.IO.Stream sw = File.Create();
-        sw.Write(file, 0, dataLength);
+        sw.Write(file, 0, file.Length);
         sw.Close();
         sw.Dispose();
         // This must be the same path that was just written.

@@ -204,7 +204,7 @@ public class Global : MonoBehaviour
 
         instance = this;
         // The screen never dims while the app runs.
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep; //手机不休眠(SleepTimeout.NeverSleep : 常亮)
+        Screen.sleepTimeout = SleepTimeout.NeverSleep; //手机不休眠(SleepTimeout.NeverSleep : 常亮)
         
 
         Common.Init();
@@ -236,8 +236,7 @@ public class Global : MonoBehaviour
 
         // Returns the first resolved address, which may be IPv6 or loopback. It throws if the list
         // is empty.
-        string ipStr = IpEntry.AddressList[0].ToString();
-        return ipStr;
+        return IpEntry.AddressList[0].ToString();
     }
 
     public void GetAndroidIMEICallBack(string imei)
@@ -569,7 +568,6 @@ public class Global : MonoBehaviour
             // breaks on the first touch.
             for (int i = 0; i < Input.touchCount; i++)
             {
-                Touch touch = Input.GetTouch(i);
                 lasterTime = curTime;
                 break;
             }
@@ -866,8 +864,7 @@ public class Global : MonoBehaviour
 
     public void UpdateApk()
     {
-        string os = string.Empty;
-        os = "android";
+        string os = "android";
         ServerManager.Instance.GetAsync(ServerUrl.CheckVersion, tos_default.New().AddSystem(os),
             (string json) =>
             {
@@ -877,7 +874,6 @@ public class Global : MonoBehaviour
                 toc_default<toc_data_updateapk> toc_default = JsonManager.Json2Object<toc_default<toc_data_updateapk>>(json);
                 Debug.Log(toc_default.Data.Version.ToString());
 
-                string[] debug = new string[5] { toc_default.Data.Version, toc_default.Data.FilePath, toc_default.Data.Md5, toc_default.Data.Introduction, toc_default.Data.ForcedUpdating.ToString() };
                 string[] a = Application.version.Split('.');
                 string[] b = toc_default.Data.Version.Split('.');
                 string older = Application.version;

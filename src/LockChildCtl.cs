@@ -142,23 +142,22 @@ public class LockChildCtl : PopBase
             }
         }
         bool correct = false;
-        string m_input1 = string.Empty;
+        string input = string.Empty;
         for (int i = 0; i < mQuestion.Length; i++)
         {
-            string tmp1 = mQuestion[i].GetComponent<Text>().text;
-            m_input1 += tmp1.ToString();
+            input += mQuestion[i].GetComponent<Text>().text;
         }
         // A single digit is checked as a one-digit answer, so typing 1 for 7 + 5 is not wrong yet;
         // only two digits set off the shake.
-        if (m_Erator.text.Trim() == "x" && int.Parse(m_Num1.text.Trim()) * int.Parse(m_Num2.text.Trim()) == int.Parse(m_input1.Trim()))
+        if (m_Erator.text.Trim() == "x" && int.Parse(m_Num1.text.Trim()) * int.Parse(m_Num2.text.Trim()) == int.Parse(input.Trim()))
         {
             correct = true;
         }
-        if (m_Erator.text.Trim() == "+" && int.Parse(m_Num1.text.Trim()) + int.Parse(m_Num2.text.Trim()) == int.Parse(m_input1.Trim()))
+        if (m_Erator.text.Trim() == "+" && int.Parse(m_Num1.text.Trim()) + int.Parse(m_Num2.text.Trim()) == int.Parse(input.Trim()))
         {
             correct = true;
         }
-        if (m_Erator.text.Trim() == "-" && int.Parse(m_Num1.text.Trim()) - int.Parse(m_Num2.text.Trim()) == int.Parse(m_input1.Trim()))
+        if (m_Erator.text.Trim() == "-" && int.Parse(m_Num1.text.Trim()) - int.Parse(m_Num2.text.Trim()) == int.Parse(input.Trim()))
         {
             correct = true;
         }

@@ -158,14 +158,14 @@ public class LoginCtl : SceneBase
 			mTranLogin.Find("read/Button").GetComponent<Button>().onClick.AddListener(() =>
             {
                 SoundManager.instance.PlayShort("进去");
-                PopUserAccount user = PopUIManager.Open(PopEnum.UserAccount) as PopUserAccount;
+                PopUIManager.Open(PopEnum.UserAccount);
 
             });
 
             mTranLogin.Find("read/Button1").GetComponent<Button>().onClick.AddListener(() =>
             {
                 SoundManager.instance.PlayShort("进去");
-                PopUserAccountProtect user = PopUIManager.Open(PopEnum.UserAccountProtect) as PopUserAccountProtect;
+                PopUIManager.Open(PopEnum.UserAccountProtect);
 
             });
 
@@ -213,7 +213,6 @@ public class LoginCtl : SceneBase
                     StudentInfo.Get().InitData(toc.Data);
 
                     PrefsPort.SetAutoLoginPhone(inputPhone.text);
-                    string loginPhone = PrefsPort.GetAutoLoginPhone();
 
                     // On iPhone without app push, the referral step is skipped for everyone, new
                     // users included.
@@ -546,7 +545,6 @@ public class LoginCtl : SceneBase
         mTranLogin.Find("Button").GetComponentInChildren<Text>().text = isRegistered ? "登录" : "注册并登录";
         if (toc.Code == 1)
         {
-            string phoneText = mTranLogin.Find("phone_number").GetComponent<InputField>().text;
             Debug.Log("获取验证码");
         }
         else

@@ -13,13 +13,13 @@ public class PopContractCtl : PopBase
     public void ClkLook()
     {
         SoundManager.instance.PlayShort(SoundEnum.进去);
-        PopUserAccount pop = PopUIManager.Open(PopEnum.UserAccount) as PopUserAccount;
+        PopUIManager.Open(PopEnum.UserAccount);
     }
 
     public void ClkLookProtect()
     {
         SoundManager.instance.PlayShort(SoundEnum.进去);
-        PopUserAccountProtect pop = PopUIManager.Open(PopEnum.UserAccountProtect) as PopUserAccountProtect;
+        PopUIManager.Open(PopEnum.UserAccountProtect);
     }
 
     public void ClkNo()
@@ -80,11 +80,11 @@ public class PopContractCtl : PopBase
         else
         {
             KillProvision();
-            Image screenfill = UguiMaker.newImage("mask_provision", transform, "public", "white", true, LoadResourcesEnum.Ab) as Image;
+            Image screenfill = UguiMaker.newImage("mask_provision", transform, "public", "white", true, LoadResourcesEnum.Ab);
             screenfill.rectTransform.sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
             screenfill.color = new Color(0, 0, 0, 0.5f);
 
-            Button WebView = UguiMaker.newButton("WebView", screenfill.transform, "online_sprite", "icon_back_nor", LoadResourcesEnum.Ab) as Button;
+            Button WebView = UguiMaker.newButton("WebView", screenfill.transform, "online_sprite", "icon_back_nor", LoadResourcesEnum.Ab);
             WebView.transition = Selectable.Transition.None;
             WebView.image.rectTransform.sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
             WebView.image.color = Color.clear;

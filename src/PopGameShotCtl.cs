@@ -40,7 +40,7 @@ public class PopGameShotCtl : PopBase
         string httpUrl = toc_GetServerUrl.Data + "/" + Application.version + "/";
         #endregion
 
-        Image screenfill = UguiMaker.newImage("screen_fill", transform, "public", "white", true, LoadResourcesEnum.Ab) as Image;
+        Image screenfill = UguiMaker.newImage("screen_fill", transform, "public", "white", true, LoadResourcesEnum.Ab);
         screenfill.transform.SetAsFirstSibling();
         screenfill.rectTransform.sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
         screenfill.color = new Color32(117, 216, 208, 255);
@@ -113,14 +113,14 @@ public class PopGameShotCtl : PopBase
 
         if (0 < download_list.Count)
         {
-            Image img0 = UguiMaker.newImage("progress_bg", transform, "public", "progress_bg", true, LoadResourcesEnum.Ab) as Image;
+            Image img0 = UguiMaker.newImage("progress_bg", transform, "public", "progress_bg", true, LoadResourcesEnum.Ab);
             img0.type = Image.Type.Sliced;
             img0.rectTransform.sizeDelta = new Vector2(1010, 20);
             img0.rectTransform.anchoredPosition = new Vector2(0f, Common.gHeight * -0.5f + 25);
             img0.color = new Color(1, 1, 1, 0.4f);
             img0.raycastTarget = false;
 
-            Image img1 = UguiMaker.newImage("progress_fill", img0.transform, "public", "progress_fill", true, LoadResourcesEnum.Ab) as Image;
+            Image img1 = UguiMaker.newImage("progress_fill", img0.transform, "public", "progress_fill", true, LoadResourcesEnum.Ab);
             img1.type = Image.Type.Filled;
             img1.fillMethod = Image.FillMethod.Horizontal;
             img1.fillAmount = 0;
@@ -187,7 +187,7 @@ public class PopGameShotCtl : PopBase
 
         #endregion
 
-        mNext = UguiMaker.newButton("mNext", transform, "public", "button_next", LoadResourcesEnum.Ab) as Button;
+        mNext = UguiMaker.newButton("mNext", transform, "public", "button_next", LoadResourcesEnum.Ab);
         mNext.image.rectTransform.sizeDelta = new Vector2(100, 100);
         mNext.image.rectTransform.anchoredPosition = new Vector2(Common.gWidth * 0.5f - 80f, Common.gHeight * -0.5f + 80f);
         mNext.onClick.AddListener(() =>
@@ -203,7 +203,7 @@ public class PopGameShotCtl : PopBase
         spriteState.disabledSprite = ResManager.GetSprite("online_sprite", "lock_icon_del_nor", LoadResourcesEnum.Ab);
         spriteState.pressedSprite = ResManager.GetSprite("online_sprite", "lock_icon_del_press", LoadResourcesEnum.Ab);
 
-        mClose = UguiMaker.newButton("mClose", transform, "online_sprite", "lock_icon_del_nor", LoadResourcesEnum.Ab) as Button;
+        mClose = UguiMaker.newButton("mClose", transform, "online_sprite", "lock_icon_del_nor", LoadResourcesEnum.Ab);
         mClose.transition = Selectable.Transition.SpriteSwap;
         mClose.spriteState = spriteState;
         mClose.image.rectTransform.anchoredPosition = new Vector2(Common.gWidth * -0.5f + 39, Common.gHeight * 0.5f - 45f);

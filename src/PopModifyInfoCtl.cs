@@ -88,14 +88,13 @@ public class PopModifyInfoCtl : PopBase
         // Each call to Show adds one more listener, and CloseAndSave calls Show again.
         inputName.onValueChanged.AddListener((string name) =>
         {
-            string intt = name;
             int intt1 = 0;
             int intt2 = 0;
-            foreach (char strr in intt)
+            foreach (char strr in name)
             {
                 // Characters above code 255 count as two units and the rest as one, with a limit
                 // of 16 units, e.g. 8 CJK characters or 16 Latin letters.
-                if (Convert.ToInt32(strr) > 255)
+                if (strr > 255)
                 {
                     intt1++;
                 }

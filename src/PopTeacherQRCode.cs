@@ -40,11 +40,10 @@ public class PopTeacherQRCode : PopBase {
     IEnumerator SavePic(Texture2D txt2D) {
         // EncodeToPNG needs a readable, uncompressed texture.
         byte[] file = txt2D.EncodeToPNG();
-        int size = file.Length;
         // Overwrites the same file every time.
         FileInfo File = new FileInfo(Application.persistentDataPath + "/老师二维码.png");
         System.IO.Stream sw = File.Create();
-        sw.Write(file, 0, size);
+        sw.Write(file, 0, file.Length);
         sw.Close();
         sw.Dispose();
 

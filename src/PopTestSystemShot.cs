@@ -162,8 +162,7 @@ public class PopTestSystemShot : PopBase
                     WWW www = new WWW(httpUrl + ab);
                     while (!www.isDone)
                     {
-                        float temp_progress = 1f * i / download_list.Count + (1f / download_list.Count) * www.progress;
-                        img.fillAmount = temp_progress;
+                        img.fillAmount = 1f * i / download_list.Count + (1f / download_list.Count) * www.progress;
                         yield return 1;
                     }
                     if (string.IsNullOrEmpty(www.error))
@@ -185,8 +184,7 @@ public class PopTestSystemShot : PopBase
                                 Debug.Log("MD5 成功匹配" + ab);
                             }
                         }
-                        var temp_fill = (i + 1f) / download_list.Count;
-                        img.fillAmount = temp_fill;
+                        img.fillAmount = (i + 1f) / download_list.Count;
                     }
                     else
                     {

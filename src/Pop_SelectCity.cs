@@ -314,7 +314,7 @@ public class PopSelectyCity : PopBase {
             Phone = m_InputPhone.text,
             Region = tt[1],
             Address = m_InputDatial.text,
-            IsDefault = m_Select.activeInHierarchy ? true : false,
+            IsDefault = m_Select.activeInHierarchy,
             IsSelect = true,
 
         };

@@ -376,8 +376,8 @@ public class SendGoodsAddressCtrl : SceneBase
         n1.Phone = goodsAddress.phone;
         n1.Region = goodsAddress.region;
         n1.Address = goodsAddress.address;
-        n1.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy ? true : false;
-        n1.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy ? true : false;
+        n1.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy;
+        n1.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy;
         ServerManager.Instance.PostObjectAsync(ServerUrl.SaveGoodsAddress, n1, (string json_data) =>
             {
                 Debug.Log("地址网络设置：\n" + json_data);
@@ -412,8 +412,8 @@ public class SendGoodsAddressCtrl : SceneBase
         n1.Phone = goodsAddress.phone;
         n1.Region = goodsAddress.region;
         n1.Address = goodsAddress.address;
-        n1.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy ? true : false;
-        n1.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy ? true : false;
+        n1.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy;
+        n1.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy;
         ServerManager.Instance.PostObjectAsync(ServerUrl.SaveGoodsAddress, n1, (string json_data) =>
             {
                 Debug.Log("设置选项：\n" + json_data);

@@ -267,7 +267,7 @@ public class ShopCtl : SceneBase
                 // address scene with its Id and -1.
                 if (mGoodsInfo.Id == 6)
                 {
-                    PopPaySelectAge dd = PopUIManager.Open(PopEnum.PaySelectAge) as PopPaySelectAge;
+                    PopUIManager.Open(PopEnum.PaySelectAge);
                 }
                 else
                 {

@@ -36,7 +36,7 @@ public class StudyInfo_Order : MonoBehaviour {
                     {
                         for (int i = 0; i < toc.Data.Length; i++)
                         {
-                            GameObject go = GameObject.Instantiate(prefab.gameObject) as GameObject;
+                            GameObject go = GameObject.Instantiate(prefab.gameObject);
                             go.SetActive(true);
                             go.gameObject.name = "item" + i.ToString();
                             go.transform.SetParent(transform);

@@ -359,9 +359,7 @@ public class DBUtil
         System.Collections.Generic.Dictionary<string, string> provincedic = new System.Collections.Generic.Dictionary<string, string>();
         while (dataReader.Read ()) {
 			for (int i = 0; i < dataReader.FieldCount; i++) {
-                var obj = dataReader.GetValue(i);
-
-                provincelist.Add(obj.ToString());
+                provincelist.Add(dataReader.GetValue(i).ToString());
 			}
 		}
         // Relies on every row having exactly three fields, because the flat list is stepped
@@ -421,9 +419,7 @@ public class DBUtil
         System.Collections.Generic.List<string> countylist = new System.Collections.Generic.List<string>();
 		while (dataReader.Read ()) {
 			for (int i = 0; i < dataReader.FieldCount; i++) {
-				var obj = dataReader.GetValue (i);
-
-                countylist.Add(obj.ToString());
+				countylist.Add(dataReader.GetValue (i).ToString());
 			}
         }
         // The values come in sdisid, sdisname pairs, giving an id to name map. A repeated id
