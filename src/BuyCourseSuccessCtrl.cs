@@ -85,9 +85,9 @@ public class BuyCourseSuccessCtrl : SceneBase {
     IEnumerator SavePic(Texture2D txt2D)
     {
         byte[] file = txt2D.EncodeToPNG();
-        FileInfo FFile = new FileInfo(Application.persistentDataPath + "/二维码.png");
+        FileInfo fileInfo = new FileInfo(Application.persistentDataPath + "/二维码.png");
 
-        Stream sw = FFile.Create();
+        Stream sw = fileInfo.Create();
         sw.Write(file, 0, file.Length);
         sw.Close();
         sw.Dispose();

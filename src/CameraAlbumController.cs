@@ -233,9 +233,9 @@ public class CameraAlbumController : MonoBehaviour
     IEnumerator SavePic(Texture2D txt2D)
     {
         byte[] file = txt2D.EncodeToPNG();
-        System.IO.FileInfo File = new System.IO.FileInfo(Application.persistentDataPath + "/二维码.png");
+        System.IO.FileInfo fileInfo = new System.IO.FileInfo(Application.persistentDataPath + "/二维码.png");
         // The stream is closed before the native save, so the file is complete when it is read.
-        System.IO.Stream sw = File.Create();
+        System.IO.Stream sw = fileInfo.Create();
         sw.Write(file, 0, file.Length);
         sw.Close();
         sw.Dispose();

@@ -121,7 +121,7 @@ public class Global : MonoBehaviour
     [Header("编辑器是否开启检测")]
     public bool IsEditorOpen;
     public float maxTimeOffset = 180;//3分钟
-    private float lasterTime;
+    private float lastInputTime;
     private bool isOpenCheck;//是否开启检测
 
     ////--------机器码相关（仅工具）---------
@@ -559,7 +559,7 @@ public class Global : MonoBehaviour
         {
             if (Input.GetMouseButtonDown(0))
             {
-                lasterTime = curTime;
+                lastInputTime = curTime;
             }
         }
         else if (Application.isMobilePlatform)
@@ -568,7 +568,7 @@ public class Global : MonoBehaviour
             // breaks on the first touch.
             for (int i = 0; i < Input.touchCount; i++)
             {
-                lasterTime = curTime;
+                lastInputTime = curTime;
                 break;
             }
         }
@@ -576,7 +576,7 @@ public class Global : MonoBehaviour
         // Idle time is measured from the last click or touch. With maxTimeOffset = 180, a device
         // untouched from 10s reaches 190s and stops the check. After that, only another OpenCheck
         // restarts it.
-        float offsetTime = Mathf.Abs(curTime - lasterTime);
+        float offsetTime = Mathf.Abs(curTime - lastInputTime);
 
         if (offsetTime > maxTimeOffset)
         {
@@ -662,13 +662,13 @@ public class Global : MonoBehaviour
 
         yield return new WaitForSeconds(1);
 
-        float color = 1;
-        while (color > 0)
+        float alpha = 1;
+        while (alpha > 0)
         {
-            bg.color = new Color(1f, 1f, 1f, color);
-            text.color = new Color(0.192f, 0.192f, 0.192f, color);
+            bg.color = new Color(1f, 1f, 1f, alpha);
+            text.color = new Color(0.192f, 0.192f, 0.192f, alpha);
             yield return new WaitForEndOfFrame();
-            color -= Time.deltaTime;
+            alpha -= Time.deltaTime;
         }
         GameObject.Destroy(bg.gameObject);
     }
@@ -871,13 +871,13 @@ public class Global : MonoBehaviour
                 //For Debug
                
                 Debug.Log(json);
-                toc_default<toc_data_updateapk> toc_default = JsonManager.Json2Object<toc_default<toc_data_updateapk>>(json);
-                Debug.Log(toc_default.Data.Version.ToString());
+                toc_default<toc_data_updateapk> toc = JsonManager.Json2Object<toc_default<toc_data_updateapk>>(json);
+                Debug.Log(toc.Data.Version.ToString());
 
                 string[] a = Application.version.Split('.');
-                string[] b = toc_default.Data.Version.Split('.');
+                string[] b = toc.Data.Version.Split('.');
                 string older = Application.version;
-                string newer = toc_default.Data.Version;
+                string newer = toc.Data.Version;
                 int length = Mathf.Min(a.Length, b.Length);
                
 
@@ -911,10 +911,10 @@ public class Global : MonoBehaviour
                 }
 
 
-                Debug.Log("update apk = " + need_update + "  ForcedUpdating:  " + toc_default.Data.ForcedUpdating);
+                Debug.Log("update apk = " + need_update + "  ForcedUpdating:  " + toc.Data.ForcedUpdating);
                 if (need_update)
                 {
-                    (PopUIManager.Open(PopEnum.UpdateApk) as PopUpdateApkCtl).SetData(toc_default.Data);
+                    (PopUIManager.Open(PopEnum.UpdateApk) as PopUpdateApkCtl).SetData(toc.Data);
                 }
             });
     }
@@ -940,7 +940,7 @@ public class Global : MonoBehaviour
     public void OpenCheck()
     {
         Debug.Log("开启长时间-3分钟-无操作检测");
-        lasterTime = Time.time;
+        lastInputTime = Time.time;
 
         if (Application.isMobilePlatform)
         {

@@ -30,7 +30,7 @@ public class LockChildCtl : PopBase
     /// While a shake or close animation runs, SetNum ignores key presses.
     /// </summary>
     bool playing;
-    List<int> m_correct_list = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
+    List<int> m_digit_list = new List<int>() { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 };
     Transform[] mQuestion = new Transform[2];
     List<string> m_erator_list = new List<string>() { "+", "-", "x" };
     IEnumerator Start()
@@ -95,7 +95,7 @@ public class LockChildCtl : PopBase
     }
     private void Flush()
     {
-        m_correct_list = m_correct_list.BreakRank();
+        m_digit_list = m_digit_list.BreakRank();
         m_erator_list = m_erator_list.BreakRank();
         // Range(0, 9) gives 0 to 8, so the operand is never the last item of the shuffled list.
         int rd1 = UnityEngine.Random.Range(0, 9);
@@ -106,16 +106,16 @@ public class LockChildCtl : PopBase
         m_Erator.text = m_erator_list[rd3];
         // For subtraction the two operands are swapped so the answer is never negative, e.g. 3 - 7
         // becomes 7 - 3.
-        if (m_Erator.text.Trim() == "-" && m_correct_list[rd1] < m_correct_list[rd2])
+        if (m_Erator.text.Trim() == "-" && m_digit_list[rd1] < m_digit_list[rd2])
         {//防止题目出现负数
             Debug.Log("交互顺序");
-            int tmp = m_correct_list[rd1];
-            int tmp2 = m_correct_list[rd2];
-            m_correct_list[rd2] = tmp;
-            m_correct_list[rd1] = tmp2;
+            int tmp = m_digit_list[rd1];
+            int tmp2 = m_digit_list[rd2];
+            m_digit_list[rd2] = tmp;
+            m_digit_list[rd1] = tmp2;
         }
-        m_Num1.text = m_correct_list[rd1].ToString();
-        m_Num2.text = m_correct_list[rd2].ToString();
+        m_Num1.text = m_digit_list[rd1].ToString();
+        m_Num2.text = m_digit_list[rd2].ToString();
     }
     /// <summary>
     /// Puts a digit into the first empty slot, then checks the joined digits against the question.

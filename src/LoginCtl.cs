@@ -98,8 +98,8 @@ public class LoginCtl : SceneBase
         // referral (recommend field only). InitLoginUI switches between them.
         Vector3 login_btnPos = new Vector3(6.7f, -200, 0f);
         Vector3 login_readPos = new Vector3(6f, -312, 0f);
-        Vector3 recodBtnPos = new Vector3(-11f, -114, 0f);
-        Vector3 recodReadPos = new Vector3(6f, -301, 0f);
+        Vector3 referralBtnPos = new Vector3(-11f, -114, 0f);
+        Vector3 referralReadPos = new Vector3(6f, -301, 0f);
         Vector3 preLoginPos = Vector3.zero;
 
         if (!isQuickLogin)
@@ -229,7 +229,7 @@ public class LoginCtl : SceneBase
                         mTranLogin.transform.DOLocalMoveY(Common.gHeight, 1f).OnComplete(() =>
                         {
                             mTranLogin.transform.position = preLoginPos;
-                            InitLoginUI(recodBtnPos, recodReadPos, false, phone);
+                            InitLoginUI(referralBtnPos, referralReadPos, false, phone);
 
                             // Removes the login handler so the same button now acts as "skip" or
                             // referral submit, not as a second registration.
@@ -254,18 +254,18 @@ public class LoginCtl : SceneBase
                                         // bind on the server before the user can enter.
                                         if (!string.IsNullOrEmpty(inputReCommend.text))
                                         {
-                                            tos_default jsonrefferal = tos_default.New();
-                                            jsonrefferal.AddUserId();
-                                            jsonrefferal.AddReferralCode(inputReCommend.text);
-                                            toc_default<string> tocrefferal = ServerManager.Instance.Post<string>(ServerUrl.BindingReferralCode, jsonrefferal);
-                                            if (tocrefferal != null && tocrefferal.Code == 1)
+                                            tos_default jsonReferral = tos_default.New();
+                                            jsonReferral.AddUserId();
+                                            jsonReferral.AddReferralCode(inputReCommend.text);
+                                            toc_default<string> tocReferral = ServerManager.Instance.Post<string>(ServerUrl.BindingReferralCode, jsonReferral);
+                                            if (tocReferral != null && tocReferral.Code == 1)
                                             {
                                                 Debug.LogWarning("推荐码成功输入，将享受优惠");
                                                 StartCoroutine(TEnterGame());
                                             }
                                             else
                                             {
-                                                TipServer.Create().SetMsg(null == tocrefferal ? "网络请求失败" : tocrefferal.Message);
+                                                TipServer.Create().SetMsg(null == tocReferral ? "网络请求失败" : tocReferral.Message);
                                                 mMask.gameObject.SetActive(false);
                                             }
                                         }
@@ -445,14 +445,14 @@ public class LoginCtl : SceneBase
         else
         {
             //验证中国电信手机号
-            string patten1 = @"^1[3578][01379]\d{8}$";
-            Regex regex1 = new Regex(patten1);
+            string pattern1 = @"^1[3578][01379]\d{8}$";
+            Regex regex1 = new Regex(pattern1);
             //验证中国联通手机号
-            string patten2 = @"^1[34578][01256]\d{8}";
-            Regex regex2 = new Regex(patten2);
+            string pattern2 = @"^1[34578][01256]\d{8}";
+            Regex regex2 = new Regex(pattern2);
             //验证中国移动手机号
-            string patten3 = @"^(1[012345678]\d{8}|1[345678][012356789]\d{8})$";
-            Regex regex3 = new Regex(patten3);
+            string pattern3 = @"^(1[012345678]\d{8}|1[345678][012356789]\d{8})$";
+            Regex regex3 = new Regex(pattern3);
             if (regex1.IsMatch(phone_number) || regex2.IsMatch(phone_number) || regex3.IsMatch(phone_number))
             {
 

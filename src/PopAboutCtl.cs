@@ -27,16 +27,16 @@ public class PopAboutCtl : PopBase
             });
         });
         ScrollRect scroll = UguiMaker.newGameObject<ScrollRect>("scroll", this.transform);
-        RectTransform contex = UguiMaker.newGameObject("context", scroll.transform).GetComponent<RectTransform>();
+        RectTransform context = UguiMaker.newGameObject("context", scroll.transform).GetComponent<RectTransform>();
         scroll.GetComponent<RectTransform>().sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
         scroll.movementType = ScrollRect.MovementType.Clamped;
-        scroll.content = contex;
+        scroll.content = context;
         scroll.horizontal = false;
-        contex.pivot = new Vector2(0.5f, 1);
-        contex.anchorMax = new Vector2(0.5f, 1);
-        contex.anchorMin = new Vector2(0.5f, 1);
-        contex.sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
-        contex.anchoredPosition = Vector2.zero;
+        context.pivot = new Vector2(0.5f, 1);
+        context.anchorMax = new Vector2(0.5f, 1);
+        context.anchorMin = new Vector2(0.5f, 1);
+        context.sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
+        context.anchoredPosition = Vector2.zero;
         btn.transform.SetAsLastSibling();
         btn.gameObject.SetActive(false);
         int jpgIndex = 1;
@@ -60,7 +60,7 @@ public class PopAboutCtl : PopBase
             }
             else
             {
-                RawImage raw = UguiMaker.newGameObject<RawImage>("jpg", contex);
+                RawImage raw = UguiMaker.newGameObject<RawImage>("jpg", context);
                 Texture2D texture = www.texture;
                 raw.rectTransform.pivot = new Vector2(0.5f, 1);
                 raw.rectTransform.anchorMax = new Vector2(0.5f, 1);
@@ -71,22 +71,22 @@ public class PopAboutCtl : PopBase
                 jpgs.Add(raw);
                 if (jpgIndex == 1)
                 {
-                    Text cyanText = UguiMaker.newText("versionTxt", raw.transform);
-                    cyanText.transform.localScale = Vector3.one;
-                    cyanText.text = "版本号：V" + Application.version;
-                    cyanText.alignment = TextAnchor.MiddleCenter;
-                    cyanText.fontSize = 32;
-                    cyanText.font = Global.instance.mFontUI_Default;
-                    cyanText.fontStyle = FontStyle.Normal;
-                    cyanText.color = Color.white;
-                    cyanText.rectTransform.sizeDelta = new Vector2(600, 80);
-                    cyanText.rectTransform.anchoredPosition = new Vector2(0f, -130f);
-                    cyanText.raycastTarget = false;
+                    Text versionText = UguiMaker.newText("versionTxt", raw.transform);
+                    versionText.transform.localScale = Vector3.one;
+                    versionText.text = "版本号：V" + Application.version;
+                    versionText.alignment = TextAnchor.MiddleCenter;
+                    versionText.fontSize = 32;
+                    versionText.font = Global.instance.mFontUI_Default;
+                    versionText.fontStyle = FontStyle.Normal;
+                    versionText.color = Color.white;
+                    versionText.rectTransform.sizeDelta = new Vector2(600, 80);
+                    versionText.rectTransform.anchoredPosition = new Vector2(0f, -130f);
+                    versionText.raycastTarget = false;
                 }
                 jpgIndex++;
                 raw.rectTransform.anchoredPosition = pos;
                 pos += new Vector2(0f, -raw.rectTransform.sizeDelta.y);
-                contex.sizeDelta = new Vector2(Common.gWidth, Mathf.Abs(pos.y));
+                context.sizeDelta = new Vector2(Common.gWidth, Mathf.Abs(pos.y));
             }
         }
         if (jpgs.Count == 0)

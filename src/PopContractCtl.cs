@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 public class PopContractCtl : PopBase
 {
-    bool isGreen = false;
+    bool isAgreed = false;
     void Start()
     {
 
@@ -31,7 +31,7 @@ public class PopContractCtl : PopBase
 
     public void ClkYes()
     {
-        if (isGreen)
+        if (isAgreed)
         {
             Debug.LogError("ClkYes()");
             SoundManager.instance.PlayShort(SoundEnum.进去);
@@ -46,8 +46,8 @@ public class PopContractCtl : PopBase
 
     public void ClkToggle(bool isOn)
     {
-        isGreen = transform.GetComponentInChildren<Toggle>().isOn;
-        Debug.LogError(isGreen);
+        isAgreed = transform.GetComponentInChildren<Toggle>().isOn;
+        Debug.LogError(isAgreed);
     }
 
     public override void Open()

@@ -52,8 +52,8 @@ public class PopFreeGiftBook : PopBase
                 Debug.LogError(www.error + "/niconHttp = " + imgUrl[i]);
             }
         }
-        int index = (int)System.Math.Ceiling(imgUrl.Length / 2m);
-        m_ImgTrans.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(0, index * 370);
+        int rows = (int)System.Math.Ceiling(imgUrl.Length / 2m);
+        m_ImgTrans.transform.GetComponent<RectTransform>().sizeDelta = new Vector2(0, rows * 370);
         Global.Get().HideLoading();
         gameObject.transform.Find("panel/savebutton").GetComponent<Button>().enabled = true;
     }

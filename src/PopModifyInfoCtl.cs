@@ -88,28 +88,28 @@ public class PopModifyInfoCtl : PopBase
         // Each call to Show adds one more listener, and CloseAndSave calls Show again.
         inputName.onValueChanged.AddListener((string name) =>
         {
-            int intt1 = 0;
-            int intt2 = 0;
-            foreach (char strr in name)
+            int wideCount = 0;
+            int narrowCount = 0;
+            foreach (char c in name)
             {
                 // Characters above code 255 count as two units and the rest as one, with a limit
                 // of 16 units, e.g. 8 CJK characters or 16 Latin letters.
-                if (strr > 255)
+                if (c > 255)
                 {
-                    intt1++;
+                    wideCount++;
                 }
                 else
                 {
-                    intt2++;
+                    narrowCount++;
                 }
             }
             // The last text within 16 units is remembered so the text can go back to it when input
             // runs over.
-            if (intt1 * 2 + intt2 <= 16)
+            if (wideCount * 2 + narrowCount <= 16)
             {
                 childName = name;
             }
-            else if (intt1 * 2 + intt2 > 16)
+            else if (wideCount * 2 + narrowCount > 16)
             {
                 inputName.text = childName;
             }
@@ -211,12 +211,12 @@ public class PopModifyInfoCtl : PopBase
                     UnityEngine.Debug.LogError("days = " + d.TotalDays);
                     // Whole years are days divided by 365, leap days not counted: under 4 is level
                     // 0, 4 is level 1, 5 and up is level 2.
-                    int days = (int)d.TotalDays / 365;
-                    if (days < 4)
+                    int years = (int)d.TotalDays / 365;
+                    if (years < 4)
                     {
                         TwoPackCtl.instance.ReflushAge(0, false);
                     }
-                    else if (days < 5)
+                    else if (years < 5)
                     {
                         TwoPackCtl.instance.ReflushAge(1, false);
                     }

@@ -71,8 +71,8 @@ public class PopSelectAgeCtl : PopBase {
     /// </summary>
     public void ClkConfirm() {
         // Synchronous post; the local StudentInfo is only updated when the server returns Code 1.
-        toc_default<int> @default = ServerManager.Instance.PostObject<int>(ServerUrl.PostInformation, tos_Data_Information);
-        if (@default.Code == 1) {
+        toc_default<int> toc = ServerManager.Instance.PostObject<int>(ServerUrl.PostInformation, tos_Data_Information);
+        if (toc.Code == 1) {
             StudentInfo.Get().headTexture = tos_Data_Information.headPortrait;
             StudentInfo.Get().name = tos_Data_Information.name;
             StudentInfo.Get().born = System.Convert.ToDateTime(tos_Data_Information.birthday);
@@ -106,7 +106,7 @@ public class PopSelectAgeCtl : PopBase {
             }
 
         } else {
-            TipServer.Create().SetMsg(@default.Message);
+            TipServer.Create().SetMsg(toc.Message);
         }
         // This runs whether or not the post succeeded.
         if (null != Global.instance) {

@@ -41,8 +41,8 @@ public class PopTeacherQRCode : PopBase {
         // EncodeToPNG needs a readable, uncompressed texture.
         byte[] file = txt2D.EncodeToPNG();
         // Overwrites the same file every time.
-        FileInfo File = new FileInfo(Application.persistentDataPath + "/老师二维码.png");
-        System.IO.Stream sw = File.Create();
+        FileInfo fileInfo = new FileInfo(Application.persistentDataPath + "/老师二维码.png");
+        System.IO.Stream sw = fileInfo.Create();
         sw.Write(file, 0, file.Length);
         sw.Close();
         sw.Dispose();

@@ -26,16 +26,16 @@ public class PopTestSystemShot : PopBase
         gameObject.GetComponent<RectTransform>().sizeDelta = new Vector2(Common.gWidth, Common.gHeight);
 
         // 获取最新的资源网址
-        var url_postfix = ServerManager.Instance.Get<string>(ServerUrl.GetUrlPrefix, tos_default.New().AddSystem("android"));
-        if (null == url_postfix || url_postfix.Code != 1)
+        var url_prefix = ServerManager.Instance.Get<string>(ServerUrl.GetUrlPrefix, tos_default.New().AddSystem("android"));
+        if (null == url_prefix || url_prefix.Code != 1)
         {
-            TipServer.Create().SetMsg(null == url_postfix ? "网络请求失败" : url_postfix.Message);
+            TipServer.Create().SetMsg(null == url_prefix ? "网络请求失败" : url_prefix.Message);
             PopUIManager.Close(PopEnum.TrainShot);
             yield break;
         }
 
         // 资源网址
-        var httpUrl = url_postfix.Data + "/" + Application.version + "/";
+        var httpUrl = url_prefix.Data + "/" + Application.version + "/";
 
         mData = TestSystemData.Get(mTrain);
         mBg = UguiMaker.newGameObject<RawImage>("mBg", transform);
@@ -98,12 +98,12 @@ public class PopTestSystemShot : PopBase
                 download_list.Add(ab + ".manifest");
             }
             {
-                var temp_obj = ServerManager.Instance.PostObject<toc_data_md5[]>(ServerUrl.PostGetResources, tos_default.New().AddSystem("android").AddVersion(Application.version), download_list);
-                if (Global.Get().mUpdateABFromServer && null != temp_obj && temp_obj.Code == 1)
+                var md5s = ServerManager.Instance.PostObject<toc_data_md5[]>(ServerUrl.PostGetResources, tos_default.New().AddSystem("android").AddVersion(Application.version), download_list);
+                if (Global.Get().mUpdateABFromServer && null != md5s && md5s.Code == 1)
                 {
-                    for (int i = 0; i < temp_obj.Data.Length; i++)
+                    for (int i = 0; i < md5s.Data.Length; i++)
                     {
-                        find_md5_dic.Add(temp_obj.Data[i].FilePath, temp_obj.Data[i].Md5Code);
+                        find_md5_dic.Add(md5s.Data[i].FilePath, md5s.Data[i].Md5Code);
                     }
                 }
             }
@@ -167,15 +167,15 @@ public class PopTestSystemShot : PopBase
                     }
                     if (string.IsNullOrEmpty(www.error))
                     {
-                        string temp1 = PathTool.gPersistentDataPath + ab;
-                        File.WriteAllBytes(temp1, www.bytes);
-                        var temp_md5 = MD5Tool.GetMD5HashFromFile(temp1);
+                        string path = PathTool.gPersistentDataPath + ab;
+                        File.WriteAllBytes(path, www.bytes);
+                        var file_md5 = MD5Tool.GetMD5HashFromFile(path);
                         UIWidgetManager.Get().UpdateFlow(www.bytes.Length);
                         if (find_md5_dic.ContainsKey(ab))
                         {
-                            if (!find_md5_dic[ab].Equals(temp_md5))
+                            if (!find_md5_dic[ab].Equals(file_md5))
                             {
-                                File.Delete(temp1);
+                                File.Delete(path);
                                 TipServer.Create().SetMsg("MD5 匹配失败" + ab);
                                 Debug.Log("MD5 匹配失败" + ab);
                             }

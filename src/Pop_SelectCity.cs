@@ -60,7 +60,7 @@ public class PopSelectyCity : PopBase {
     Vector3 cityPanelPos;
     PopSelectCityItem curSelectCityItem;
     SelectLocation curLocation = new SelectLocation();
-    Location curcation;
+    Location curLevel;
     public Action AddressCallBack;
     public int addressId;
 
@@ -124,9 +124,9 @@ public class PopSelectyCity : PopBase {
     }
 
     void Flush(Location location, Dictionary<string, string> keyValuePairs) {
-        // curcation is set even when the query returns nothing, so Back works from the level that
+        // curLevel is set even when the query returns nothing, so Back works from the level that
         // was asked for.
-        curcation = location;
+        curLevel = location;
         if (keyValuePairs.Count <= 0)
             return;
 
@@ -254,10 +254,10 @@ public class PopSelectyCity : PopBase {
     /// 返回上级 选择地区
     /// </summary>
     public void ClkBackSelectCity() {
-        Debug.Log("ClkBackSelectCity" + curcation);
+        Debug.Log("ClkBackSelectCity" + curLevel);
         // Back goes to the level above the current list; on the province level it only hides the
         // Back button.
-        switch (curcation) {
+        switch (curLevel) {
             case Location.Province:
                 m_BackBtn.gameObject.SetActive(false);
                 break;
@@ -302,8 +302,8 @@ public class PopSelectyCity : PopBase {
         // The saved region is the text after the colon in the label, e.g. "选择地区: 广东广州天河" gives "
         // 广东广州天河". The label still holds ">" until a county is chosen, so an unfinished pick is
         // refused.
-        string[] tt = m_CityTxt.text.Split(':');
-        if (tt.Length < 2 || m_CityTxt.text.Contains(">") || string.IsNullOrEmpty(m_InputName.text) || string.IsNullOrEmpty(m_InputPhone.text) || string.IsNullOrEmpty(m_InputDatial.text)) {
+        string[] labelParts = m_CityTxt.text.Split(':');
+        if (labelParts.Length < 2 || m_CityTxt.text.Contains(">") || string.IsNullOrEmpty(m_InputName.text) || string.IsNullOrEmpty(m_InputPhone.text) || string.IsNullOrEmpty(m_InputDatial.text)) {
             TipServer.Create().SetMsg("请填写完整地址");
             return;
         }
@@ -312,7 +312,7 @@ public class PopSelectyCity : PopBase {
             UserId = StudentInfo.Get().userid,
             Name = m_InputName.text,
             Phone = m_InputPhone.text,
-            Region = tt[1],
+            Region = labelParts[1],
             Address = m_InputDatial.text,
             IsDefault = m_Select.activeInHierarchy,
             IsSelect = true,

@@ -369,16 +369,16 @@ public class SendGoodsAddressCtrl : SceneBase
 
         }
         Debug.Log("设置默认");
-        tos_address n1 = new tos_address();
-        n1.Id = goodsAddress.id;
-        n1.UserId = StudentInfo.Get().userid;
-        n1.Name = goodsAddress.name;
-        n1.Phone = goodsAddress.phone;
-        n1.Region = goodsAddress.region;
-        n1.Address = goodsAddress.address;
-        n1.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy;
-        n1.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy;
-        ServerManager.Instance.PostObjectAsync(ServerUrl.SaveGoodsAddress, n1, (string json_data) =>
+        tos_address address = new tos_address();
+        address.Id = goodsAddress.id;
+        address.UserId = StudentInfo.Get().userid;
+        address.Name = goodsAddress.name;
+        address.Phone = goodsAddress.phone;
+        address.Region = goodsAddress.region;
+        address.Address = goodsAddress.address;
+        address.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy;
+        address.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy;
+        ServerManager.Instance.PostObjectAsync(ServerUrl.SaveGoodsAddress, address, (string json_data) =>
             {
                 Debug.Log("地址网络设置：\n" + json_data);
                 ClkSelectGoodsAddress();
@@ -405,16 +405,16 @@ public class SendGoodsAddressCtrl : SceneBase
         }
         GoodsAddress goodsAddress = tempGoodsAddress.Find(rt => rt.id == addressIndex);
         GoodsAddressItem goodsAddressItem = addressItemsList.Find(rt => rt.addressIndex == addressIndex);
-        tos_address n1 = new tos_address();
-        n1.Id = goodsAddress.id;
-        n1.UserId = StudentInfo.Get().userid;
-        n1.Name = goodsAddress.name;
-        n1.Phone = goodsAddress.phone;
-        n1.Region = goodsAddress.region;
-        n1.Address = goodsAddress.address;
-        n1.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy;
-        n1.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy;
-        ServerManager.Instance.PostObjectAsync(ServerUrl.SaveGoodsAddress, n1, (string json_data) =>
+        tos_address address = new tos_address();
+        address.Id = goodsAddress.id;
+        address.UserId = StudentInfo.Get().userid;
+        address.Name = goodsAddress.name;
+        address.Phone = goodsAddress.phone;
+        address.Region = goodsAddress.region;
+        address.Address = goodsAddress.address;
+        address.IsDefault = goodsAddressItem.m_DefaultSelect.activeInHierarchy;
+        address.IsSelect = goodsAddressItem.m_TickObj.activeInHierarchy;
+        ServerManager.Instance.PostObjectAsync(ServerUrl.SaveGoodsAddress, address, (string json_data) =>
             {
                 Debug.Log("设置选项：\n" + json_data);
                 ClkSelectGoodsAddress();

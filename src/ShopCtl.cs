@@ -231,17 +231,17 @@ public class ShopCtl : SceneBase
         SoundManager.instance.PlayShort("进去", 1);
         currentGoodsID = goods.Id;
         isHall = false;
-        var aaa = ServerManager.Instance.Get<toc_data_shopgoods>(ServerUrl.CourseDetail, tos_default.New().AddUserId().AddcurriculumPackageId(goods.Id));
-        if (aaa.Code != 1)
+        var detail = ServerManager.Instance.Get<toc_data_shopgoods>(ServerUrl.CourseDetail, tos_default.New().AddUserId().AddcurriculumPackageId(goods.Id));
+        if (detail.Code != 1)
             return;
-        mGoodsInfo = aaa.Data;
+        mGoodsInfo = detail.Data;
         // Derived as package Id minus 1; for example, Id 3 gives 3 − 1 = 2. It is set again in the
         // pay handler below.
         curAgeId = mGoodsInfo.Id - 1;
-        var bbb = ServerManager.Instance.Get<List<FreeGift>>(ServerUrl.FreeGiftList, tos_default.New().AddCurriculumPackageId(mGoodsInfo.Id));
-        if (bbb != null && bbb.Code == 1)
+        var gifts = ServerManager.Instance.Get<List<FreeGift>>(ServerUrl.FreeGiftList, tos_default.New().AddCurriculumPackageId(mGoodsInfo.Id));
+        if (gifts != null && gifts.Code == 1)
         {
-            freegiftList = bbb.Data;
+            freegiftList = gifts.Data;
             Debug.Log("获取赠品信息");
         }
         else
@@ -487,12 +487,12 @@ public class ShopCtl : SceneBase
                 GameObject GoodItem = tranContent.Find("head/GoodsCont/GoodItem").gameObject;
                 Transform goodsCont = tranContent.Find("head/GoodsCont").gameObject.transform;
                 float goodsChildCount = goodsCont.childCount;
-                int temp = 1;
+                int childIndex = 1;
                 //销毁所有
                 while (goodsChildCount >= 2)
                 {
-                    GameObject.Destroy(goodsCont.GetChild(temp).gameObject);
-                    temp++;
+                    GameObject.Destroy(goodsCont.GetChild(childIndex).gameObject);
+                    childIndex++;
                     goodsChildCount--;
                 }
                 GoodItem.SetActive(false);
@@ -558,7 +558,7 @@ public class ShopCtl : SceneBase
         prefabItem.SetActive(false);
         // One service row per ';'-separated entry. Empty entries still produce empty rows, and a
         // missing ServiceContent throws here.
-        string[] serverConts = mGoodsInfo.ServiceContent.Split(';');
+        string[] serviceContents = mGoodsInfo.ServiceContent.Split(';');
         // Clears rows from the previous goods, named "Item0", "Item1"…, stopping at the first
         // missing name and at most 50.
         for (int i = 0; i < 50; i++)
@@ -573,11 +573,11 @@ public class ShopCtl : SceneBase
                 break;
             }
         }
-        for (int i = 0; i < serverConts.Length; i++)
+        for (int i = 0; i < serviceContents.Length; i++)
         {
             GameObject itemT = GameObject.Instantiate(prefabItem);
             itemT.SetActive(true);
-            itemT.transform.Find("Text").GetComponent<Text>().text = serverConts[i];
+            itemT.transform.Find("Text").GetComponent<Text>().text = serviceContents[i];
             itemT.name = "Item" + i.ToString();
             itemT.transform.localPosition = Vector3.zero;
             itemT.transform.localScale = Vector3.one;
@@ -766,9 +766,9 @@ public class ShopCtl : SceneBase
         rContainer.anchoredPosition = rTitle.anchoredPosition + new Vector2(0, -rTitle.sizeDelta.y - 20);
         rcGoods.anchoredPosition = rContainer.anchoredPosition + new Vector2(11, -rContainer.sizeDelta.y - 20);
         // 70 per child of GoodsCont, counting the hidden template. Example: 3 children give -210.
-        float offesty = -1 * tranGoods.childCount * 70;
-        Debug.Log("新增的数据++++++++++++++++++++++offesty:" + offesty);
-        rSever.anchoredPosition = rcGoods.anchoredPosition + new Vector2(-11, offesty);
+        float offsetY = -1 * tranGoods.childCount * 70;
+        Debug.Log("新增的数据++++++++++++++++++++++offsetY:" + offsetY);
+        rSever.anchoredPosition = rcGoods.anchoredPosition + new Vector2(-11, offsetY);
         rBg.anchoredPosition = Vector2.zero;
         rBg.sizeDelta = new Vector2(1178, Mathf.Abs(rSever.anchoredPosition.y) + Mathf.Abs(rSever.sizeDelta.y) + 80);
         rtran.sizeDelta = new Vector2(1178, rBg.sizeDelta.y);
@@ -808,7 +808,7 @@ public class ShopCtl : SceneBase
     void FlushScrollRtran()
     {
         int num = 0;
-        float offecty = 0;
+        float offsetY = 0;
         for (int i = 0; i < mItems.Count; i++)
         {
             switch (mItems[i].mData.ProductTypes)
@@ -816,18 +816,18 @@ public class ShopCtl : SceneBase
                 case 0: //线上课程
                     if (num % 2 == 0)
                     {
-                        mItems[i].mRtran.anchoredPosition = new Vector2(-275, offecty);
+                        mItems[i].mRtran.anchoredPosition = new Vector2(-275, offsetY);
                     }
                     else
                     {
-                        mItems[i].mRtran.anchoredPosition = new Vector2(275, offecty);
-                        offecty -= 400;
+                        mItems[i].mRtran.anchoredPosition = new Vector2(275, offsetY);
+                        offsetY -= 400;
                     }
                     num++;
                     break;
                 case 1: //限时提供
-                    mItems[i].mRtran.anchoredPosition = new Vector2(0, offecty);
-                    offecty = offecty - mItems[i].mRtran.sizeDelta.y - 20;
+                    mItems[i].mRtran.anchoredPosition = new Vector2(0, offsetY);
+                    offsetY = offsetY - mItems[i].mRtran.sizeDelta.y - 20;
                     break;
                 default: break;
             }
